@@ -1,0 +1,8 @@
+namespace valvivex.Addons.Certificates
+{
+    public enum EnvironmentType
+    {
+        Production,
+        Staging
+    }
+}

@@ -1,0 +1,30 @@
+namespace valvivex.Addons.Certificates
+{
+    public enum Subsystem
+    {
+        Sogei,
+        VALVIVEX,
+        Piemonte,
+        ValleDAosta,
+        Lombardia,
+        TrentinoAltoAdige,
+        Trento,
+        Bolzano,
+        Veneto,
+        FriuliVeneziaGiulia,
+        Liguria,
+        EmiliaRomagna,
+        Toscana,
+        Umbria,
+        Marche,
+        Lazio,
+        Abruzzo,
+        Molise,
+        Campania,
+        Puglia,
+        Basilicata,
+        Calabria,
+        Sicilia,
+        Sardegna
+    }
+}

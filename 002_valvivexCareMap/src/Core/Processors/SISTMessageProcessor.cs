@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Specialized;
+using System.Net.Http;
+using System.Threading.Tasks;
+using valvivex.CareMap.Core.Exceptions;
+using valvivex.CareMap.Core.Messages;
+using valvivex.CareMap.Proxy.Client;
+using valvivex.Logging;
+namespace valvivex.CareMap.Core.Processors
+{
+	public class SISTMessageProcessor : IMessageProcessor
+	{
+		private readonly IServiceRegistry serviceRegistry;
+
+		public SISTMessageProcessor(IServiceRegistry serviceRegistry)
+		{
+			this.serviceRegistry = serviceRegistry;
+		}
+
+		public async Task<bool> CanProcess(RequestMessage requestMessage)
+		{
+			try
+			{
+				if (requestMessage.QuerystringArgs == null || requestMessage.Body == null)
+				{
+					return false;
+				}
+
+				bool result = await Task.Run(
+					delegate
+					{
+						return requestMessage.QuerystringArgs["region"] == "16" && serviceRegistry.Exist(requestMessage.QuerystringArgs["siglaAsl"], MessageUtility.GetServiceIdentifier(requestMessage.Body));
+					});
+				return result;
+			}
+			catch (Exception x)
+			{
+				Log.Current.Error(x, x.Message);
+				throw x;
+			}
+		}
+
+		public async Task<ResponseMessage> Process(RequestMessage requestMessage)
+		{
+			try
+			{
+				NameValueCollection queryStringArgs = requestMessage.QuerystringArgs;
+				NameValueCollection headers = requestMessage.Headers;
+				string body = requestMessage.Body;
+				System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = CertificateSelector<IAuthCertificateStorage>.FindCertificate(queryStringArgs["operatorId"]);
+				Log.Current.Debug(body, requestMessage);
+				string serviceIdentifier = MessageUtility.GetServiceIdentifier(body);
+				Tuple<string, string> endPoint = serviceRegistry.Resolve(queryStringArgs["siglaAsl"], serviceIdentifier);
+				string text = await ClientFactory.Current.CreateClient(certificate).PostAsync(endPoint.Item1, endPoint.Item2, body, headers);
+				CareMQ.Current.Enqueue(new QueueElement
+				{
+					XmlResponse = text,
+					RequestID = queryStringArgs["requestId"]
+				});
+				ResponseMessage result = ResponseMessage.OK(text);
+				Log.Current.Debug(text, result);
+				CertificateStorageBase.Create<IAuthCertificateStorage>(queryStringArgs["operatorId"]).SaveSubjectName(certificate);
+				return result;
+			}
+			catch (CareMapException ex)
+			{
+				Log.Current.Error(ex, ex.Message);
+				return ResponseMessage.Error(ex.Message, ex.Code);
+			}
+			catch (HttpResponseException ex2)
+			{
+				Log.Current.Error(ex2, ex2.Message);
+				return ResponseMessage.OK(ex2.ResponseMessage);
+			}
+			catch (Exception ex3)
+			{
+				Log.Current.Error(ex3, ex3.Message);
+				return ResponseMessage.Error(ex3.Message, CodeException.SERVICE_CALL_EXCEPTION);
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace valvivex.CareMap.Presentation
+{
+    /// <summary>
+    /// Has no members beyond a parameterless constructor.
+    /// </summary>
+    public class Signature
+    {
+        public Signature()
+        {
+            
+        }
+    }
+}

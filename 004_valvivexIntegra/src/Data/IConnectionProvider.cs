@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace valvivex.Integra.Data
+{
+    public interface IConnectionProvider
+    {
+        IDbConnection GetConnection(string connectionString);
+    }
+}

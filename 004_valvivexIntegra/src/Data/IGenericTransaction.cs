@@ -1,0 +1,10 @@
+using System.Data;
+
+namespace valvivex.Integra.Data
+{
+    public interface IGenericTransaction
+    {
+        void BeginTransaction();
+        IDbTransaction GetTransaction();
+    }
+}

@@ -1,0 +1,7 @@
+namespace valvivex.Integra.Data
+{
+    public interface IUnitOfWorkFactory
+    {
+        IUnitOfWork Create();
+    }
+}

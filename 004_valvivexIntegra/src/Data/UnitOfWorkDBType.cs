@@ -1,0 +1,4 @@
+namespace valvivex.Integra.Data
+{
+    public enum UnitOfWorkDBType : int { Locale, Integrazione }
+}

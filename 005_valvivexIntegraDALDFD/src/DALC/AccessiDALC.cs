@@ -1,0 +1,11 @@
+using valvivex.Integra.Model;
+using valvivex.Integra.DAL;
+using valvivex.Integra.Model.AttiClinici;
+using valvivex.Integra.Model.Soggetti;
+
+namespace valvivex.Integra.DAL.DFD.DALC
+{
+    public class AccessiDALC : DALCBase
+    {
+    }
+}

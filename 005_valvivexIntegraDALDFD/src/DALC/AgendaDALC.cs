@@ -1,0 +1,8 @@
+using valvivex.Integra.Model;
+
+namespace valvivex.Integra.DAL.DFD.DALC
+{
+    class AgendaDALC : DALCBase
+    {
+    }
+}

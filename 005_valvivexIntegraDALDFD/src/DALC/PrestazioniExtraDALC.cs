@@ -1,0 +1,12 @@
+using valvivex.Integra.Model.CustomTypes;
+using valvivex.Integra.Model.Entita;
+
+namespace valvivex.Integra.DAL.DFD.DALC
+{
+    /// <summary>
+    /// Classe che espone i metodi per gestire le prestazioni extra dell'Integra
+    /// </summary>
+    public class PrestazioniExtraDALC : DALCBase
+    {
+    }
+}
