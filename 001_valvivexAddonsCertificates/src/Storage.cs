@@ -34,7 +34,7 @@ namespace valvivex.Addons.Certificates
             var assembly = typeof(Storage).Assembly;
             // The folder comes from the entry's own Subsystem, not from the organization argument.
             // Entries from the fallback catalogue therefore load from their own folder.
-            var resourceName = $"{assembly.GetName().Name}.Storage.{cert.Subsystem}.{cert?.Name}";
+            var resourceName = $"{assembly.GetName().Name}.Storage.{cert?.Subsystem}.{cert?.Name}";
 
             Logger.Current.Info($"GetCertificate {resourceName} with Name: {name}, ScopeOfUse: {scope}, BoundedContext: {context}, Subsystem: {organization}, EnvironmentType: {environment}, isLegacy: {isLegacy}");
             // A load failure of any kind surfaces as CertificatoNonTrovatoException.
@@ -48,7 +48,7 @@ namespace valvivex.Addons.Certificates
         {
             var cert = Configurations.GetConfiguration(scope, context, organization, SoftwareType.Unknown, environment, isLegacy);
             var assembly = typeof(Storage).Assembly;
-            var resourceName = $"{assembly.GetName().Name}.Storage.{cert.Subsystem}.{cert?.Name}";
+            var resourceName = $"{assembly.GetName().Name}.Storage.{cert?.Subsystem}.{cert?.Name}";
 
             Logger.Current.Info($"GetCertificate {resourceName} with ScopeOfUse: {scope}, BoundedContext: {context}, Subsystem: {organization}, EnvironmentType: {environment}, isLegacy: {isLegacy}");
             return CertificateManager.GetCertificate(resourceName, cert?.Password);
@@ -61,7 +61,7 @@ namespace valvivex.Addons.Certificates
         {
             var cert = Configurations.GetConfiguration(scope, context, organization, software, environment, isLegacy);
             var assembly = typeof(Storage).Assembly;
-            var resourceName = $"{assembly.GetName().Name}.Storage.{cert.Subsystem}.{cert?.Name}";
+            var resourceName = $"{assembly.GetName().Name}.Storage.{cert?.Subsystem}.{cert?.Name}";
 
             Logger.Current.Info($"GetCertificate {resourceName} with ScopeOfUse: {scope}, BoundedContext: {context}, Subsystem: {organization}, SoftwareType: {software}, EnvironmentType: {environment}, isLegacy: {isLegacy}");
             return CertificateManager.GetCertificate(resourceName, cert?.Password);
@@ -75,7 +75,7 @@ namespace valvivex.Addons.Certificates
             // This overload matches on format and ignores software type.
             var cert = Configurations.GetConfiguration(scope, context, organization, format, environment, isLegacy);
             var assembly = typeof(Storage).Assembly;
-            var resourceName = $"{assembly.GetName().Name}.Storage.{cert.Subsystem}.{cert?.Name}";
+            var resourceName = $"{assembly.GetName().Name}.Storage.{cert?.Subsystem}.{cert?.Name}";
 
             Logger.Current.Info($"GetCertificate {resourceName} with ScopeOfUse: {scope}, BoundedContext: {context}, Subsystem: {organization}, CertificateFormat: {format}, EnvironmentType: {environment}, isLegacy: {isLegacy}");
             return CertificateManager.GetCertificate(resourceName, cert?.Password);
