@@ -69,7 +69,7 @@ namespace valvivex.Integra.DAL
             }
         }
 
-        public static ICommandExecute CommandExecute
+        public static Data.ICommandExecute CommandExecute
         {
             get
             {

@@ -116,6 +116,42 @@ namespace valvivex.Integra.DAL.Exceptions
             INTDAL_02395, // GetAllegatiExceptions - Errore nel recupero degli allegati.
 
             #endregion
+
+            #region valvivex.Integra.DAL.DFD
+
+            GENERIC_ERROR,
+            INVALID_INPUT_PARAM,
+            NullParameter,
+            PAZIENTE_ID_NON_VALIDO,
+            INTDALC_00001,
+            INTDALC_00012,
+            INTDALC_00013,
+            INTDALC_00014,
+            INTDALC_00015,
+            INTDALC_00016,
+            INTDALC_00017,
+            INTDALC_00018,
+            INTDALC_00019,
+            INTDALC_00044,
+            INTDALC_00046,
+            INTDALC_00047,
+            INDFD_14040,
+            INDFD_14041,
+            INDFD_14042,
+            INDFD_14043,
+            INDFD_14044,
+            INDFD_14079,
+            INTDFD_14021,
+            PazienteAggiornaSceltaRevoca,
+            PazienteSceltaRevocaNonTrovato,
+            PazienteScelteRevocheNonTrovate,
+            PazienteVerificaIscrizioni,
+            UtenteElenco,
+            UtenteElencoStatisticheCda2,
+            UtenteGetByIdentificationType,
+            UtenteLeggiMedicoTitolare
+
+            #endregion
         }
     }
 }

@@ -1,0 +1,4 @@
+namespace valvivex.Integra.DAL
+{
+    public interface IDFDDAL : IDAL { }
+}

@@ -1,0 +1,8 @@
+namespace valvivex.Integra.Model.AttiClinici.BilanciDiSalute
+{
+    public class BilancioDiSalute { }
+
+    public class SchedaDiSorveglianza { }
+
+    public enum TipoCategoriaBilancioDiSalute { }
+}

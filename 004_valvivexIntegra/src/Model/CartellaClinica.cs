@@ -1,0 +1,7 @@
+namespace valvivex.Integra.Model.CartellaClinica
+{
+    public class Statistica
+    {
+        public enum TipoIndicatore { }
+    }
+}

@@ -1,0 +1,4 @@
+namespace valvivex.Integra.Model.Catalog
+{
+    public class Catalog { }
+}

@@ -1,0 +1,6 @@
+namespace valvivex.Integra.Model.Diabete
+{
+    public class OsservazioneDiabetica { }
+
+    public class PazienteDiabetico { }
+}

@@ -1,0 +1,4 @@
+namespace valvivex.Integra.Model.AttiClinici.Prescrizione
+{
+    public class Prescrizione { }
+}
