@@ -41,25 +41,29 @@ namespace valvivex.Integra.Tests
         public string Nome { get { return "escluso"; } }
     }
 
-    public class ContainerTests
+    public class ContainerTests : IDisposable
     {
         private static readonly IContainer Container = ContainerFactory.GetContainer(ContainerFactory.ContainerType.Default);
 
-        private static string TempPath(string name)
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+        public ContainerTests()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, name);
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
         }
 
         [Fact]
         public void RegistersAnAssemblyFolderAndResolves()
         {
-            string dll = TempPath(Path.GetFileName(typeof(Semplice).Assembly.Location));
-            File.Copy(typeof(Semplice).Assembly.Location, dll);
+            File.Copy(typeof(Semplice).Assembly.Location, Path.Combine(_dir, "servizi.dll"));
             Assert.Same(Container, ContainerFactory.GetContainer(ContainerFactory.ContainerType.Default));
 
-            Container.Register<IServizio>(Path.GetDirectoryName(dll), t => t != typeof(Escluso));
+            Container.Register<IServizio>(_dir, t => t != typeof(Escluso));
 
             Assert.True(Container.Exists<IServizio>());
             Assert.True(Container.HasComponent(null, typeof(IServizio)));
@@ -78,7 +82,7 @@ namespace valvivex.Integra.Tests
         [Fact]
         public void ConfigPathReadsAWindsorXmlFile()
         {
-            string xml = TempPath("windsor.xml");
+            string xml = Path.Combine(_dir, "windsor.xml");
             string assembly = ", " + typeof(Semplice).Assembly.GetName().Name;
             File.WriteAllText(xml, "<configuration><components><component id=\"s\" service=\"" + typeof(IServizio).FullName + assembly
                 + "\" type=\"" + typeof(Semplice).FullName + assembly + "\" lifestyle=\"transient\"/></components></configuration>");
