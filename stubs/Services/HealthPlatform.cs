@@ -95,8 +95,18 @@ namespace Services
             return true;
         }
 
+        private static readonly string[] operations =
+        {
+            "GetToken", "ImportPatient", "GetImportPatientsStatus", "NotificationsToSend", "GetNotificationCampaigns",
+            "GetNotificationCampaignStatus", "PersonalDocumentToSend", "GetPatientPersonalDocuments", "DownloadPersonalDocument",
+            "GetUnreadMessaggesAndDocuments", "EnableChat", "GetAppSurveys", "AppSurveyToSend"
+        };
+
+        /// <summary>The reply to the operation, or null for an operation the service does not have.</summary>
         private static JObject Rest(string operation, HttpListenerRequest request)
         {
+            if (!operations.Contains(operation))
+                return null;
             JObject body;
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
                 body = JObject.Parse(reader.ReadToEnd());
