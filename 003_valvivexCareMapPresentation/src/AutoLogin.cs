@@ -18,16 +18,11 @@ namespace valvivex.CareMap.Presentation
         public string Token { get; set; }
 
         /// <summary>
-        /// Pagina del portale da aprire, facoltativa
-        /// </summary>
-        public string Page { get; set; }
-
-        /// <summary>
         /// Query string da accodare ad AutoLogin.aspx, compreso il '?' iniziale.
         /// </summary>
         public string ToQueryString()
         {
-            return "?token=" + Uri.EscapeDataString(Token ?? "") + (Page != null ? "&page=" + Uri.EscapeDataString(Page) : "");
+            return "?token=" + Uri.EscapeDataString(Token ?? "");
         }
     }
 }

@@ -14,24 +14,14 @@ namespace valvivex.AIS.Windows.Controls.Commands
         /// </summary>
         public static Action<EventHandler, bool> RequeryHook { get; set; }
 
-        private EventHandler canExecuteChanged;
-
         public Action<object> ExecuteDelegate { get; set; }
 
         public Func<object, bool> CanExecuteDelegate { get; set; }
 
         public event EventHandler CanExecuteChanged
         {
-            add
-            {
-                canExecuteChanged += value;
-                RequeryHook?.Invoke(value, true);
-            }
-            remove
-            {
-                canExecuteChanged -= value;
-                RequeryHook?.Invoke(value, false);
-            }
+            add { RequeryHook?.Invoke(value, true); }
+            remove { RequeryHook?.Invoke(value, false); }
         }
 
         public bool CanExecute(object parameter)
@@ -42,11 +32,6 @@ namespace valvivex.AIS.Windows.Controls.Commands
         public void Execute(object parameter)
         {
             ExecuteDelegate?.Invoke(parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

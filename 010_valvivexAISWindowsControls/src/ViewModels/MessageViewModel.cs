@@ -27,11 +27,6 @@ namespace valvivex.AIS.Windows.Controls.ViewModels
         {
             IsWaiting = true;
         }
-
-        public void End()
-        {
-            IsWaiting = false;
-        }
     }
 
     /// <summary>
