@@ -86,31 +86,40 @@ namespace valvivex.CareMap.Core
             string requestID = request.QueryString[QueryStringName.REQUEST_ID];
             string isDownload = request.QueryString[QueryStringName.IS_DOWNLOAD];
 
-            if (string.IsNullOrWhiteSpace(xml) && request.HasEntityBody)
+            ResponseMessage responseMessage;
+            try
             {
-                using (var reader = new StreamReader(request.InputStream))
+                if (string.IsNullOrWhiteSpace(xml) && request.HasEntityBody)
                 {
-                    xml = await reader.ReadToEndAsync();
+                    using (var reader = new StreamReader(request.InputStream))
+                    {
+                        xml = await reader.ReadToEndAsync();
+                    }
                 }
+
+
+                if ((!string.IsNullOrEmpty(isDownload) && isDownload == "1"))
+                {
+                    RegionCommunicationSoapClient objwcfClient = new RegionCommunicationSoapClient();
+                    objwcfClient.InnerChannel.OperationTimeout = new System.TimeSpan(0, 2, 0);
+                    long demandID = Convert.ToInt64(requestID);
+                    xml = System.Text.Encoding.Unicode.GetString(objwcfClient.GetRegionDemand(demandID));
+
+                }
+
+
+                RequestMessage requestMessage = new RequestMessage(request.HttpMethod, xml,
+                    request.QueryString, request.Headers);
+
+                Log.Current.Debug(xml, requestMessage);
+
+                responseMessage = await MessageProcessor.Current.Process(requestMessage);
             }
-
-
-            if ((!string.IsNullOrEmpty(isDownload) && isDownload == "1"))
+            catch (Exception ex)
             {
-                RegionCommunicationSoapClient objwcfClient = new RegionCommunicationSoapClient();
-                objwcfClient.InnerChannel.OperationTimeout = new System.TimeSpan(0, 2, 0);
-                long demandID = Convert.ToInt64(requestID);
-                xml = System.Text.Encoding.Unicode.GetString(objwcfClient.GetRegionDemand(demandID));
-
+                Log.Current.Error(ex, ex.Message);
+                responseMessage = ResponseMessage.Error(ex.Message, Exceptions.CodeException.UNHANDLED);
             }
-
-
-            RequestMessage requestMessage = new RequestMessage(request.HttpMethod, xml,
-                request.QueryString, request.Headers);
-
-            Log.Current.Debug(xml, requestMessage);
-
-            ResponseMessage responseMessage = await MessageProcessor.Current.Process(requestMessage);
 
             var response = context.Response;
             response.StatusCode = responseMessage.Status == ResponseStatus.ERROR ? 500 : response.StatusCode;

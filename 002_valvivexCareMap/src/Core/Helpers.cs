@@ -8,9 +8,9 @@ using valvivex.Security;
 
 namespace valvivex.CareMap.Core
 {
-	public class Helpers
+	public static class Helpers
 	{
-		public static T GetAssemblyAttribute<T>(Assembly assembly) where T : Attribute
+		public static T GetAssemblyAttribute<T>(this Assembly assembly) where T : Attribute
 		{
 			if (assembly == null)
 			{

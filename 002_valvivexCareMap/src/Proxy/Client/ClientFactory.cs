@@ -39,7 +39,7 @@ namespace valvivex.CareMap.Proxy.Client
         /// <summary>
         /// Always builds a SoapClient, never a FakeClient.
         /// </summary>
-        public IClient CreateClient( X509Certificate2 certificate)
+        public IClient CreateClient(X509Certificate2 certificate = null)
         {
             IClient client = new SoapClient(certificate);
             return client;

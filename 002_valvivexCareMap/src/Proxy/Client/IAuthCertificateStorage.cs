@@ -1,0 +1,6 @@
+namespace valvivex.CareMap.Proxy.Client
+{
+    public interface IAuthCertificateStorage : ICertificateStorage
+    {
+    }
+}
