@@ -15,7 +15,7 @@ using Soggetti = valvivex.Integra.Model.Soggetti;
 
 namespace valvivex.Integra.DAL.DFD
 {
-    public class DFDDAL : IDFDDAL, IDAL, IDALAnagrafica, IDALDiarioClinico, IDALBilanciDiSalute, IDALEsenzioni, IDALEsenzione,
+    public partial class DFDDAL : IDFDDAL, IDAL, IDALAnagrafica, IDALDiarioClinico, IDALBilanciDiSalute, IDALEsenzioni, IDALEsenzione,
            IDALSceltaRevoca, IDALUtenti, IDALFlussiInformativi, IDALAgenda, IDALCertificatiMalattia, IDALDiabete,
            IDALStatistiche, IDALPrestazioniExtra, IDALAccessi, IDALVaccinazioni, IDALStiliDiVita, IDALStatoPaziente, IDALAnamnesi,
            IDALPatientSummary, IDALPrescrizioni, IDALEsitiReferti, IDALCatalogo

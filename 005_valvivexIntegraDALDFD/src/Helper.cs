@@ -24,7 +24,7 @@ namespace valvivex.Integra.DAL.DFD
         /// </summary>
         /// <param name="anagraficaDFD">Paziente FPF</param>
         /// <returns>Integra Paziente</returns>
-        internal static Paziente ConvertPazienteFromFpfToIntegra(Record_Assistito_Anagrafica anagraficaDFD)
+        internal static Paziente ConvertPazienteFromFpfToIntegra(this Record_Assistito_Anagrafica anagraficaDFD)
         {
             var paziente = new Paziente();
 
@@ -130,7 +130,7 @@ namespace valvivex.Integra.DAL.DFD
         /// </summary>
         /// <param name="paziente">Integra Paziente</param>
         /// <returns>Paziente FPF</returns>
-        internal static Record_Assistito_Anagrafica ConvertPazienteFromIntegraToFpf(Paziente paziente)
+        internal static Record_Assistito_Anagrafica ConvertPazienteFromIntegraToFpf(this Paziente paziente)
         {
             Record_Assistito_Anagrafica anagraficaDFD = new Record_Assistito_Anagrafica();
             ConvertPazienteFromIntegraToFpf(paziente, ref anagraficaDFD);
@@ -142,7 +142,7 @@ namespace valvivex.Integra.DAL.DFD
         /// </summary>
         /// <param name="paziente">Integra Paziente</param>
         /// <param name="anagraficaDFD">Paziente FPF</param>
-        internal static void ConvertPazienteFromIntegraToFpf(Paziente paziente, ref Record_Assistito_Anagrafica anagraficaDFD)
+        internal static void ConvertPazienteFromIntegraToFpf(this Paziente paziente, ref Record_Assistito_Anagrafica anagraficaDFD)
         {
             GetAssicuratoEstero(paziente.Tipo, ref anagraficaDFD);
 
@@ -547,7 +547,7 @@ namespace valvivex.Integra.DAL.DFD
         /// </summary>
         /// <param name="s">stringa del guid</param>
         /// <param name="guid">guid di output</param>
-        public static bool TryParseGuid(string s, out Guid guid)
+        public static bool TryParseGuid(this string s, out Guid guid)
         {
             try
             {

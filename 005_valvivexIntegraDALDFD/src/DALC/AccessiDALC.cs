@@ -5,7 +5,7 @@ using valvivex.Integra.Model.Soggetti;
 
 namespace valvivex.Integra.DAL.DFD.DALC
 {
-    public class AccessiDALC : DALCBase
+    public partial class AccessiDALC : DALCBase
     {
     }
 }

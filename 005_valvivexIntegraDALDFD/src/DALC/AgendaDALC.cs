@@ -2,7 +2,7 @@ using valvivex.Integra.Model;
 
 namespace valvivex.Integra.DAL.DFD.DALC
 {
-    class AgendaDALC : DALCBase
+    partial class AgendaDALC : DALCBase
     {
     }
 }

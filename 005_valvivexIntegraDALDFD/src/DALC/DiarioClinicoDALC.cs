@@ -9,7 +9,7 @@ using valvivex.Integra.Model.Entita;
 using valvivex.Integra.Model.AttiClinici.PatientSummary;
 
 namespace valvivex.Integra.DAL.DFD.DALC {
-    internal class DiarioClinicoDALC : DALCBase {
+    internal partial class DiarioClinicoDALC : DALCBase {
 
         internal AttoClinicoCollection GetEsitoEsamiDiLaboratorio(string codePaziente, DateTime dataInizio, DateTime dataFine, int? top, bool important) {
             return null;

@@ -7,7 +7,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
     /// <summary>
     /// Classe che espone i metodi per gestire i Flussi Informativi dell'Integra
     /// </summary>
-    public class FlussiInformativiDALC : DALCBase
+    public partial class FlussiInformativiDALC : DALCBase
     {
     }
 }

@@ -6,7 +6,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
     /// <summary>
     /// Classe che espone i metodi per gestire le prestazioni extra dell'Integra
     /// </summary>
-    public class PrestazioniExtraDALC : DALCBase
+    public partial class PrestazioniExtraDALC : DALCBase
     {
     }
 }
