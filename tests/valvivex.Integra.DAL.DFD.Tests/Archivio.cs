@@ -21,7 +21,8 @@ namespace valvivex.Integra.DAL.DFD.Tests
         public static readonly Guid Sostituto = new Guid("22222222-2222-2222-2222-222222222222");
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "dfd-" + Guid.NewGuid().ToString("N"));
-        private readonly bool _chiaveCreata = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\VALVIVEX") == null;
+        // Removed after each test when the tests added it (Mono itself makes HKLM\SOFTWARE on first use).
+        private static readonly bool ChiaveCreata = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\VALVIVEX") == null;
 
         public Archivio()
         {
@@ -121,7 +122,7 @@ namespace valvivex.Integra.DAL.DFD.Tests
         public void Dispose()
         {
             Dal?.Close();
-            if (_chiaveCreata)
+            if (ChiaveCreata)
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\VALVIVEX", false);
             Directory.Delete(Dir, true);
         }
