@@ -98,10 +98,6 @@ namespace DFDDB_core
                 object v = row[c];
                 if (f == null || v == DBNull.Value)
                     continue;
-                if (f.FieldType == typeof(Guid) && !(v is Guid))
-                    v = new Guid(v.ToString());
-                else if (f.FieldType == typeof(DateTime) && !(v is DateTime))
-                    v = DateTime.Parse(v.ToString(), CultureInfo.InvariantCulture);
                 f.SetValue(this, Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
             }
             rc = "OK";
