@@ -168,10 +168,13 @@ namespace DFDDB_core
     public static class Qy
     {
         /// <summary>
-        /// The vendor's network-archive licence check; it has no counterpart here.
+        /// The vendor's network-archive licence check. No licence can be had here, so it always refuses: a
+        /// network archive (Archivio_Rete set) is never enabled; a single archive asks for no enablement.
         /// </summary>
         public static void Verifica_Abilitazione_Rete(ref Data_Global gb)
         {
+            if (!string.IsNullOrEmpty(gb.MyDB.Archivio_Rete))
+                throw new InvalidOperationException("Archivio di rete non abilitato: " + gb.MyDB.Archivio_Rete);
         }
     }
 

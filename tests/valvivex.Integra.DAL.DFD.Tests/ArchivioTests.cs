@@ -59,6 +59,7 @@ namespace valvivex.Integra.DAL.DFD.Tests
         [InlineData("database", "Impossibile aprire il database")]
         [InlineData("titolare", "Impossibile determinare il titolare del database")]
         [InlineData("utente", null)]
+        [InlineData("rete", null)]
         public void FailsWithTheArchiveErrorCode(string guasto, string parametro)
         {
             if (guasto == "connessione")
@@ -67,6 +68,8 @@ namespace valvivex.Integra.DAL.DFD.Tests
                 File.Delete(_archivio.Db);
             else if (guasto == "titolare")
                 Archivio.Sql(_archivio.Db, "DELETE FROM fpf_titolare");
+            else if (guasto == "rete")
+                Registry.SetValue(Archivio.Config, "db_rete", "ARCHIVIO_RETE");
             else
                 Registry.SetValue(Archivio.Config, "utenteLoggato", "");
 
