@@ -14,6 +14,7 @@ namespace DFDDB_core
 
     /// <summary>
     /// A session on one archive. DataSource names the SQLite file; the other connection values are only kept.
+    /// A new session carries over the network archive of the global's current one.
     /// </summary>
     public class SQL
     {
@@ -30,6 +31,8 @@ namespace DFDDB_core
 
         public SQL(ref Data_Global gb)
         {
+            if (gb.MyDB != null)
+                Archivio_Rete = gb.MyDB.Archivio_Rete;
         }
 
         public void setConnection(Data_Connessione c, enConnectionType type)

@@ -95,5 +95,16 @@ namespace valvivex.Integra.DAL.DFD.Tests
             Assert.Equal(_archivio.Db, Utils.oGB.MyDB.DataSource);
             Assert.Null(dal.GetPaziente(g.ToString()));
         }
+
+        [Fact]
+        public void RefusesANetworkMasterArchiveOnEveryUnifiedCall()
+        {
+            DFDDAL dal = _archivio.Apri();
+            Registry.SetValue(Archivio.Config + @"\TITOLARE", "master_rete", "ARCHIVIO_RETE");
+
+            for (int i = 0; i < 2; i++)
+                Assert.Contains("ARCHIVIO_RETE", Assert.Throws<InvalidOperationException>(() => dal.GetPaziente(Guid.NewGuid().ToString(), TipoArchivioClinico.Unified)).Message);
+            Assert.Equal(_archivio.Db, Utils.oGB.MyDB.DataSource);
+        }
     }
 }

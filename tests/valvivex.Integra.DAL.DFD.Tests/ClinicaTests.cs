@@ -196,6 +196,18 @@ namespace valvivex.Integra.DAL.DFD.Tests
         }
 
         [Fact]
+        public void ImportsACdaLabReportWithAnNreAndA15CharacterSsnNumber()
+        {
+            Archivio.Paziente("RSSMRA80A01H501U", "Rossi", "Mario");
+            string referto = Referto.Replace("<effectiveTime", "<inFulfillmentOf><order><id root='2.16.840.1.113883.2.9.4.3.9' extension='080A01234567890'/>"
+                + "<id root='2.16.840.1.113883.2.9.4.3.8' extension='080A00123456789'/></order></inFulfillmentOf><effectiveTime");
+
+            _dal.ImportaRefertoFromCDA(XDocument.Parse(referto), null, null);
+
+            Assert.Equal(2, TestHelper.GetEsitiLaboratorioFromIdCDA("REF-1").Count);
+        }
+
+        [Fact]
         public void RejectsACdaItCannotPlace()
         {
             DALException ignoto = Assert.Throws<DALException>(() => _dal.ImportaRefertoFromCDA(XDocument.Parse(Referto), null, null));

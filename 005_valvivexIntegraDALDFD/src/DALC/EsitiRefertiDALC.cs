@@ -187,12 +187,12 @@ namespace valvivex.Integra.DAL.DFD.DALC
                 if ((esame.rc != "OK") && !String.IsNullOrEmpty(codiceRefertoSole1_5))
                 {
                     String parte1 = ""; String parte2 = "";
-                    if (codiceReferto.Length == 17) // NNNN+NNNNNRRRRRRRRRR
+                    if (codiceReferto.Length == 18) // NNNN+NNNNNRRRRRRRRRR
                     {
                         parte1 = codiceReferto.Substring(1, 5);
                         parte2 = codiceReferto.Substring(8, 10);
                     }
-                    else if (codiceReferto.Length == 15) // NNNNN+RRRRRRRRRR
+                    else if (codiceReferto.Length == 16) // NNNNN+RRRRRRRRRR
                     {
                         parte1 = codiceReferto.Substring(0, 5);
                         parte2 = codiceReferto.Substring(6, 10);
