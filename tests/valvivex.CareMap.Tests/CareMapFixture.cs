@@ -25,7 +25,7 @@ namespace valvivex.CareMap.Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "caremap-" + Guid.NewGuid().ToString("N"));
         public readonly string ListeningLine;
         private readonly HttpClient http = new HttpClient();
-        private readonly HttpListener standIn;
+        public readonly HttpListener StandIn;
         private readonly List<Process> services = new List<Process>();
         private readonly string[] machineCertificates;
 
@@ -38,7 +38,7 @@ namespace valvivex.CareMap.Tests
             Environment.SetEnvironmentVariable("AppData", Path.Combine(Dir, "appdata"));
             AddCertificate("RSSMRA80A01H501U", "doc");
             machineCertificates = CareMapMachineCertificates().Select(c => c.Thumbprint).ToArray();
-            standIn = Services.Program.Start("http://127.0.0.1:8000/", "https://127.0.0.1:8443/");
+            StandIn = Services.Program.Start("http://127.0.0.1:8000/", "https://127.0.0.1:8443/");
 
             var bin = AppDomain.CurrentDomain.BaseDirectory;
             ListeningLine = StartService(bin, $"http://127.0.0.1:{Live}/").StandardOutput.ReadLine();
@@ -136,7 +136,7 @@ namespace valvivex.CareMap.Tests
         {
             foreach (var process in services.Where(p => !p.HasExited))
                 process.Kill();
-            standIn.Close();
+            StandIn.Close();
             foreach (var certificate in CareMapMachineCertificates().Where(c => !machineCertificates.Contains(c.Thumbprint)))
             {
                 var store = new X509Store(certificate.Subject == certificate.Issuer ? StoreName.Root : StoreName.My, StoreLocation.LocalMachine);

@@ -131,6 +131,30 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
+        public async Task Answers_are_posted_again_once_the_portal_is_back()
+        {
+            // A fresh service (its worker re-queues a failed answer only within its first attempts); the
+            // portal (https 8443) goes down for one post while the SISS relay (http 8000) stays up.
+            const int port = 16568, waitingForPortal = 2000;
+            fixture.StartService(AppDomain.CurrentDomain.BaseDirectory, $"http://127.0.0.1:{port}/").StandardOutput.ReadLine();
+            fixture.StandIn.Prefixes.Remove("https://127.0.0.1:8443/");
+            Answer missed;
+            try
+            {
+                missed = await fixture.Send(port, "?region=03&requestId=1301", string.Format(Siss, ""));
+                await Task.Delay(waitingForPortal);
+                Assert.Empty(await fixture.Answers("1301", false));
+            }
+            finally
+            {
+                fixture.StandIn.Prefixes.Add("https://127.0.0.1:8443/");
+            }
+            Assert.Equal(new[] { missed.XmlData }, await fixture.Answers("1301"));
+            var later = await fixture.Send(port, "?region=03&requestId=1302", string.Format(Siss, ""));
+            Assert.Equal(new[] { later.XmlData }, await fixture.Answers("1302"));
+        }
+
+        [Fact]
         public async Task J10_the_chosen_certificate_is_remembered_until_reset()
         {
             const string cf = "BNCLRD75B02F205Y";

@@ -40,6 +40,7 @@ namespace valvivex.CareMap.Core
             catch (Exception)
             {
                 ((IClientChannel)channel).Abort();
+                Initialize();
                 throw;
             }
         }
