@@ -1,4 +1,5 @@
 using System.Windows;
+using valvivex.CareMap.Presentation.ViewModels;
 
 namespace valvivex.CareMap.Presentation.Views
 {
@@ -11,6 +12,14 @@ namespace valvivex.CareMap.Presentation.Views
         {
             // Loads the XAML; email, passwordshow and secretPassword stay null until then.
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// A PasswordBox cannot bind its password: it is handed to the view model on each change.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((CredentialsViewModel)DataContext).Password = secretPassword.Password;
         }
     }
 }
