@@ -3,10 +3,11 @@
 // sys.objects and OBJECT_NAME answered from SQLite's catalogue. Compiled into 009 only off Windows.
 using System.Data.Common;
 using Mono.Data.Sqlite;
+using SqliteForwarding;
 
 namespace System.Data.SqlClient
 {
-    internal class SqlConnection : DbConnection
+    internal class SqlConnection : ForwardingConnection
     {
         // sys catalogue views, filled from SQLite's catalogue at Open; an object id is the table's name
         // and a foreign key's id is "<table>#<pragma id>".
@@ -21,55 +22,27 @@ INSERT INTO sys.foreign_keys SELECT m.name || '#' || f.id, m.name, f.""table"" F
 CREATE TABLE sys.foreign_key_columns (constraint_object_id, parent_object_id, referenced_object_id);
 INSERT INTO sys.foreign_key_columns SELECT m.name || '#' || f.id, m.name, f.""table"" FROM main.sqlite_master m, pragma_foreign_key_list(m.name) f;";
 
-        private readonly SqliteConnection _inner = new SqliteConnection();
-        private string _connectionString;
-
         static SqlConnection()
         {
             SqliteFunction.RegisterFunction(typeof(ObjectName));
         }
 
-        public SqlConnection(string connectionString)
+        public SqlConnection(string connectionString) : base(Catalogue)
         {
             ConnectionString = connectionString;
         }
 
-        internal SqliteConnection Inner { get { return _inner; } }
-
         // Only the file (Data Source or Server) is kept: Initial Catalog, credentials and Password are dropped.
-        public override string ConnectionString
+        protected override object SqliteFile(DbConnectionStringBuilder builder)
         {
-            get { return _connectionString; }
-            set
-            {
-                DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = value };
-                object file;
-                if (!builder.TryGetValue("Data Source", out file)) { file = builder["Server"]; }
-                _inner.ConnectionString = "Data Source=" + file + ";FailIfMissing=True";
-                _connectionString = value;
-            }
-        }
-
-        public override string Database { get { return _inner.Database; } }
-        public override string DataSource { get { return _inner.DataSource; } }
-        public override string ServerVersion { get { return _inner.ServerVersion; } }
-        public override ConnectionState State { get { return _inner.State; } }
-
-        public override void ChangeDatabase(string databaseName) { _inner.ChangeDatabase(databaseName); }
-        public override void Close() { _inner.Close(); }
-
-        public override void Open()
-        {
-            _inner.Open();
-            using (SqliteCommand command = new SqliteCommand(Catalogue, _inner))
-            {
-                command.ExecuteNonQuery();
-            }
+            object file;
+            if (!builder.TryGetValue("Data Source", out file)) { file = builder["Server"]; }
+            return file;
         }
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
-            return new SqlTransaction(this, _inner.BeginTransaction(isolationLevel));
+            return new SqlTransaction(this, Inner.BeginTransaction(isolationLevel));
         }
 
         protected override DbCommand CreateDbCommand()

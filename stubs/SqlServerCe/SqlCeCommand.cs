@@ -1,50 +1,10 @@
 // Stand-in for SQL Server Compact's SqlCeCommand (System.Data.SqlServerCe, Windows-only): forwards to a
 // Mono.Data.Sqlite command.
-using System.Data.Common;
-using Mono.Data.Sqlite;
+using SqliteForwarding;
 
 namespace System.Data.SqlServerCe
 {
-    public class SqlCeCommand : DbCommand
+    public class SqlCeCommand : ForwardingCommand<SqlCeConnection, SqlCeTransaction>
     {
-        private readonly SqliteCommand _inner = new SqliteCommand();
-        private SqlCeConnection _connection;
-        private SqlCeTransaction _transaction;
-
-        public new SqliteParameterCollection Parameters { get { return _inner.Parameters; } }
-
-        public override string CommandText { get { return _inner.CommandText; } set { _inner.CommandText = value; } }
-        public override int CommandTimeout { get { return _inner.CommandTimeout; } set { _inner.CommandTimeout = value; } }
-        public override CommandType CommandType { get { return _inner.CommandType; } set { _inner.CommandType = value; } }
-        public override bool DesignTimeVisible { get { return _inner.DesignTimeVisible; } set { _inner.DesignTimeVisible = value; } }
-        public override UpdateRowSource UpdatedRowSource { get { return _inner.UpdatedRowSource; } set { _inner.UpdatedRowSource = value; } }
-        protected override DbParameterCollection DbParameterCollection { get { return _inner.Parameters; } }
-
-        protected override DbConnection DbConnection
-        {
-            get { return _connection; }
-            set
-            {
-                _connection = (SqlCeConnection)value;
-                _inner.Connection = _connection == null ? null : _connection.Inner;
-            }
-        }
-
-        protected override DbTransaction DbTransaction
-        {
-            get { return _transaction; }
-            set
-            {
-                _transaction = (SqlCeTransaction)value;
-                _inner.Transaction = _transaction == null ? null : _transaction.Inner;
-            }
-        }
-
-        public override void Cancel() { _inner.Cancel(); }
-        public override void Prepare() { _inner.Prepare(); }
-        public override int ExecuteNonQuery() { return _inner.ExecuteNonQuery(); }
-        public override object ExecuteScalar() { return _inner.ExecuteScalar(); }
-        protected override DbParameter CreateDbParameter() { return _inner.CreateParameter(); }
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return _inner.ExecuteReader(behavior); }
     }
 }

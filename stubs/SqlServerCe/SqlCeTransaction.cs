@@ -1,32 +1,14 @@
 // Stand-in for SQL Server Compact's SqlCeTransaction (System.Data.SqlServerCe, Windows-only): forwards to
 // a Mono.Data.Sqlite transaction.
-using System.Data.Common;
 using Mono.Data.Sqlite;
+using SqliteForwarding;
 
 namespace System.Data.SqlServerCe
 {
-    public class SqlCeTransaction : DbTransaction
+    public class SqlCeTransaction : ForwardingTransaction
     {
-        private readonly SqlCeConnection _connection;
-
-        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner)
+        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner) : base(connection, inner)
         {
-            _connection = connection;
-            Inner = inner;
-        }
-
-        internal SqliteTransaction Inner { get; }
-
-        protected override DbConnection DbConnection { get { return _connection; } }
-        public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
-
-        public override void Commit() { Inner.Commit(); }
-        public override void Rollback() { Inner.Rollback(); }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing) { Inner.Dispose(); }
-            base.Dispose(disposing);
         }
     }
 }
