@@ -133,10 +133,16 @@ namespace valvivex.CareMap.Tests
         [Fact]
         public async Task Answers_are_posted_again_once_the_portal_is_back()
         {
-            // A fresh service (its worker re-queues a failed answer only within its first attempts); the
-            // portal (https 8443) goes down for one post while the SISS relay (http 8000) stays up.
+            // A service that has already posted six answers (its worker re-queues a failed answer within
+            // five attempts since the last post that went through); the portal (https 8443) goes down
+            // for one post while the SISS relay (http 8000) stays up.
             const int port = 16568, waitingForPortal = 2000;
             fixture.StartService(AppDomain.CurrentDomain.BaseDirectory, $"http://127.0.0.1:{port}/").StandardOutput.ReadLine();
+            for (var id = 1311; id <= 1316; id++)
+            {
+                var posted = await fixture.Send(port, $"?region=03&requestId={id}", string.Format(Siss, ""));
+                Assert.Equal(new[] { posted.XmlData }, await fixture.Answers(id.ToString()));
+            }
             fixture.StandIn.Prefixes.Remove("https://127.0.0.1:8443/");
             Answer missed;
             try

@@ -32,6 +32,7 @@ namespace valvivex.CareMap.Core
                             {
                                 nTentativi += 1;
                                 RegionCommunicationService.Current.FinalizeAnswer(messageToSend.XmlResponse, requestID);
+                                nTentativi = 0;
                             }
                         }
                         catch (ThreadAbortException)
