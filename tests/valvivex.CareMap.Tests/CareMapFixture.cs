@@ -66,14 +66,27 @@ namespace valvivex.CareMap.Tests
             return process;
         }
 
-        /// <summary>A self-made smart-card certificate for the fiscal code, key included, in CurrentUser\My.</summary>
+        /// <summary>
+        /// A self-made smart-card certificate for the fiscal code, key included, in CurrentUser\My. Mono's store
+        /// loses the key of about one generated key in thirty: such a certificate is taken out and made again.
+        /// </summary>
         public void AddCertificate(string cf, string name)
         {
-            Run("bash", "-ec \"" +
-                $"openssl req -x509 -newkey rsa:2048 -nodes -keyout {name}.key -out {name}.pem -days 30 -subj /C=IT/serialNumber=TINIT-{cf}/CN={cf}/O={name} -addext keyUsage=digitalSignature,nonRepudiation; " +
-                $"openssl x509 -in {name}.pem -outform DER -out {name}.cer; " +
-                $"openssl pkcs12 -export -in {name}.pem -inkey {name}.key -out {name}.pfx -passout pass:pw -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1; " +
-                $"certmgr -add -c My {name}.cer; certmgr -importKey -c -p pw My {name}.pfx\"");
+            for (var keyKept = false; !keyKept; )
+            {
+                Run("bash", "-ec \"" +
+                    $"openssl req -x509 -newkey rsa:2048 -nodes -keyout {name}.key -out {name}.pem -days 30 -subj /C=IT/serialNumber=TINIT-{cf}/CN={cf}/O={name} -addext keyUsage=digitalSignature,nonRepudiation; " +
+                    $"openssl x509 -in {name}.pem -outform DER -out {name}.cer; " +
+                    $"openssl pkcs12 -export -in {name}.pem -inkey {name}.key -out {name}.pfx -passout pass:pw -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1; " +
+                    $"certmgr -add -c My {name}.cer; certmgr -importKey -c -p pw My {name}.pfx\"");
+                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                var added = store.Certificates.Find(X509FindType.FindByThumbprint, new X509Certificate2(Path.Combine(Dir, name + ".cer")).Thumbprint, false)[0];
+                keyKept = added.HasPrivateKey;
+                if (!keyKept)
+                    store.Remove(added);
+                store.Close();
+            }
         }
 
         private void Run(string file, string arguments)
