@@ -14,7 +14,7 @@ namespace valvivex.SignatureUtilities.CAdES
 {
     public class Cades : ICadesSigner, ICadesVerifier
     {
-        private static X509Certificate2 _certificate;
+        private X509Certificate2 _certificate;
         private byte[] _contentInfo;
         Org.BouncyCastle.X509.X509Certificate _x509Certificate;
 
@@ -168,7 +168,7 @@ namespace valvivex.SignatureUtilities.CAdES
                 // check the counter signatures of each signer
                 foreach (SignerInformation parallelSigners in signer.GetCounterSignatures().GetSigners())
                 {
-                    isValid = VerifySigner(certificates, parallelSigners);
+                    isValid = isValid && VerifySigner(certificates, parallelSigners);
 
                     if (!isValid)
                         break;
@@ -258,7 +258,7 @@ namespace valvivex.SignatureUtilities.CAdES
             return hashedCert;
         }
 
-        private static byte[] CryptHash(byte[] hash, string encryptionOID, string digestOID)
+        private byte[] CryptHash(byte[] hash, string encryptionOID, string digestOID)
         {
             var digestAlg = CryptoUtils.GetDigestName(digestOID);
 

@@ -7,12 +7,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.Pkcs;
 using valvivex.SignatureUtilities.CAdES;
 using Xunit;
 
 namespace valvivex.SignatureUtilities.CAdES.Tests
 {
-    // Cades keeps the signing certificate in a static field: the tests of this class never run in parallel.
     public class CadesTests
     {
         private static readonly string Folder = Path.Combine(Path.GetTempPath(), "cades-tests-" + Guid.NewGuid());
@@ -87,6 +87,43 @@ namespace valvivex.SignatureUtilities.CAdES.Tests
 
             var error = Assert.Throws<CmsException>(() => Cades.Verify().Document(p7m).IsValid());
             Assert.Contains("message-digest", error.Message);
+        }
+
+        [Fact]
+        public void Sign_TwoSignersWithOtherCertificatesEachSignWithTheirOwnKey()
+        {
+            var keyPath = Path.Combine(Folder, "other.key");
+            var cerPath = Path.Combine(Folder, "other.pem");
+            var pfxPath = Path.Combine(Folder, "other.pfx");
+            Assert.Equal(0, Run("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {keyPath} -out {cerPath} -subj /CN=Other -days 2"));
+            Assert.Equal(0, Run("openssl", $"pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -in {cerPath} -inkey {keyPath} -out {pfxPath} -passout pass:other"));
+
+            var first = Cades.Sign().Document(Document).WithCertificate(Certificate());
+            var second = Cades.Sign().Document(Document).WithCertificate(pfxPath, "other", X509KeyStorageFlags.DefaultKeySet);
+
+            Assert.True(Cades.Verify().Document(first.WithAttributes().Compute()).IsValid());
+            Assert.True(Cades.Verify().Document(second.WithAttributes().Compute()).IsValid());
+        }
+
+        [Fact]
+        public void Verify_AValidCounterSignatureDoesNotHideAFailedSignature()
+        {
+            var p7m = Cades.Sign().Document(Document).WithCertificate(Certificate()).WithAttributes().Compute();
+            // The last UTCTime is the signing time: a changed second leaves it well formed but breaks the signature.
+            var at = Enumerable.Range(0, p7m.Length - 1).Last(i => p7m[i] == 0x17 && p7m[i + 1] == 0x0D) + 2 + 11;
+            p7m[at] = (byte)('0' + (p7m[at] - '0' + 1) % 10);
+            Assert.False(Cades.Verify().Document(p7m).IsValid());
+
+            var store = new Pkcs12Store(new MemoryStream(File.ReadAllBytes(PfxPath)), "placeholder".ToCharArray());
+            var alias = store.Aliases.Cast<string>().First(store.IsKeyEntry);
+            var generator = new CmsSignedDataGenerator();
+            generator.AddSigner(store.GetKey(alias).Key, store.GetCertificate(alias).Certificate, CmsSignedGenerator.DigestSha256);
+            var signedData = new CmsSignedData(p7m);
+            var signer = signedData.GetSignerInfos().GetSigners().Cast<SignerInformation>().Single();
+            var counterSigned = SignerInformation.AddCounterSigners(signer, generator.GenerateCounterSigners(signer));
+            var withCounterSignature = CmsSignedData.ReplaceSigners(signedData, new SignerInformationStore(counterSigned)).GetEncoded();
+
+            Assert.False(Cades.Verify().Document(withCounterSignature).IsValid());
         }
 
         private static int IndexOf(byte[] haystack, byte[] needle) =>
