@@ -55,12 +55,12 @@ namespace valvivex.Integra.Messaging
         #region Public Methods
 
         /// <summary>
-        /// The key is compared after ToLower, so case is ignored; null throws and other keys do
+        /// The key is compared after ToLowerInvariant, so case is ignored; null throws and other keys do
         /// nothing.
         /// </summary>
         public void Initialize(string product)
         {
-            if (product.ToLower() == "mesir")
+            if (product.ToLowerInvariant() == "mesir")
             {
                 InitializeMesirActors();
             }
