@@ -30,10 +30,12 @@ namespace valvivex.Addons.Certificates
                 foreach (X509Certificate2 certificate in certificates)
                 {
                     // The store is opened and closed again for each certificate.
-                    X509Store store = new X509Store(storeName, storeLocation);
-                    store.Open(OpenFlags.ReadWrite);
-                    store.Add(certificate);
-                    store.Close();
+                    using (X509Store store = new X509Store(storeName, storeLocation))
+                    {
+                        store.Open(OpenFlags.ReadWrite);
+                        store.Add(certificate);
+                        store.Close();
+                    }
                     Logger.Current.Info("Installed Certificate Autority with name: " + certificate.Subject);
                 }
             }
@@ -137,12 +139,14 @@ namespace valvivex.Addons.Certificates
         {
             try
             {
-                var store = new X509Store(storeName, storeLocation);
-                store.Open(OpenFlags.ReadWrite);
-                // Removes every match, including invalid ones. Errors are logged, not thrown.
-                var certCollection = store.Certificates.Find(type, name, false);
-                store.RemoveRange(certCollection);
-                store.Close();
+                using (var store = new X509Store(storeName, storeLocation))
+                {
+                    store.Open(OpenFlags.ReadWrite);
+                    // Removes every match, including invalid ones. Errors are logged, not thrown.
+                    var certCollection = store.Certificates.Find(type, name, false);
+                    store.RemoveRange(certCollection);
+                    store.Close();
+                }
             }
             catch (Exception exception)
             {

@@ -26,7 +26,7 @@ namespace valvivex.Addons.Certificates
 
         /// <summary>
         /// Builds the search order for types. Assemblies that reference this one come first, then
-        /// this assembly.
+        /// this assembly, then the other loaded assemblies.
         /// </summary>
         static ObjectFactory()
         {
@@ -49,7 +49,7 @@ namespace valvivex.Addons.Certificates
                 {
                     Assemblies.Add(x);
                 }
-            });
+            }).ToList();
         }
 
         public static T Create<T>()
@@ -64,7 +64,7 @@ namespace valvivex.Addons.Certificates
 
         public static object Create(String name, Assembly assembly)
         {
-            return Create(FindType(name));
+            return Create(assembly.GetTypes().First(x => x.Name == name));
         }
 
         public static List<Assembly> GetAssemblies()

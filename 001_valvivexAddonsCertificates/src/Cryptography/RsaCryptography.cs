@@ -35,7 +35,10 @@ namespace valvivex.Addons.Certificates.Cryptography
         /// <returns></returns>
         public static string Sign(byte[] data, X509Certificate2 certificate)
         {
-            return Convert.ToBase64String(certificate.GetRSAPrivateKey().SignData(data, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+            using (var rsa = certificate.GetRSAPrivateKey())
+            {
+                return Convert.ToBase64String(rsa.SignData(data, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+            }
         }
 
         #endregion
