@@ -60,7 +60,7 @@ namespace valvivex.Integra.DAL.DFD
 
             if (anagraficaDFD.nazionalita_codice != null && !String.IsNullOrEmpty(anagraficaDFD.nazionalita_codice))
             {
-                paziente.Cittadinanza = new ID(anagraficaDFD.nazionalita_codice.TrimStart("999".ToCharArray()), CodeSystemName.ISTATCITTADINANZA);
+                paziente.Cittadinanza = new ID(anagraficaDFD.nazionalita_codice.StartsWith("999") ? anagraficaDFD.nazionalita_codice.Substring(3) : anagraficaDFD.nazionalita_codice, CodeSystemName.ISTATCITTADINANZA);
             }
 
             paziente.DatiSceltaRevoca.DataScelta = dfdDateTimeToIntegra(anagraficaDFD.iscrizione_data);
@@ -155,7 +155,8 @@ namespace valvivex.Integra.DAL.DFD
             anagraficaDFD.asl_appartenenza = paziente.CodiceASLResidenza;
             anagraficaDFD.asl_assistenza = paziente.CodiceASLAppartenenza;
 
-            anagraficaDFD.sesso = paziente.Sesso.ToUpper().Substring(0, 1);
+            if (!String.IsNullOrEmpty(paziente.Sesso))
+                anagraficaDFD.sesso = paziente.Sesso.ToUpper().Substring(0, 1);
 
             if (paziente.Consensi != null)
             {
@@ -461,7 +462,7 @@ namespace valvivex.Integra.DAL.DFD
         internal static Record_Utenti ConvertMedicoFromIntegraToDFD(Medico medico)
         {
             Guid rowguid = Guid.Empty;
-            if (medico.IDs == null || !TryParseGuid(medico.IDs.GetIDbyCodeSystem(CodeSystemName.CODICEINTERNOAPPLICATIVOCC).Code, out rowguid))
+            if (medico.IDs == null || medico.IDs.GetIDbyCodeSystem(CodeSystemName.CODICEINTERNOAPPLICATIVOCC) == null || !TryParseGuid(medico.IDs.GetIDbyCodeSystem(CodeSystemName.CODICEINTERNOAPPLICATIVOCC).Code, out rowguid))
             {
                 throw new DALException(DALException.ExceptionCode.PAZIENTE_ID_NON_VALIDO);
             }

@@ -113,6 +113,9 @@ namespace valvivex.Integra.DAL.DFD.Tests
             letto.Nome = "Annalisa";
             _dal.UpdateAnagraficaPaziente(letto);
             Assert.Equal("Annalisa", _dal.GetPaziente(code).Nome);
+            letto.Sesso = null;
+            _dal.UpdateAnagraficaPaziente(letto);
+            Assert.Equal("F", Scalar("SELECT sesso FROM fpf_pazienti WHERE rowguid = @p0", code));
 
             _dal.RemoveAnagraficaPaziente(code);
             Assert.Null(_dal.GetPaziente(code));
@@ -181,6 +184,10 @@ namespace valvivex.Integra.DAL.DFD.Tests
             DFDDALException aggiorna = Assert.Throws<DFDDALException>(() => _dal.UpdateAnagraficaPaziente(p));
             Assert.Equal(DFDDALException.ExceptionCode.INTDFDDAL_02030, (DFDDALException.ExceptionCode)aggiorna.Code);
             Assert.Equal("Aggioramento del paziente: Neri Ada, cod fiscale:  non effettuato. Errore riscontrato: NF.", aggiorna.Message);
+            DALException recapiti = Assert.Throws<DALException>(() => _dal.SaveRecapitiPaziente(ignoto, new RecapitiCollection()));
+            Assert.Equal(DALException.ExceptionCode.INTDALC_00047, (DALException.ExceptionCode)recapiti.Code);
+            DFDDALException scelta = Assert.Throws<DFDDALException>(() => _dal.SaveSceltaRevocaPaziente(p));
+            Assert.Equal(DFDDALException.ExceptionCode.INTDFDDAL_02050, (DFDDALException.ExceptionCode)scelta.Code);
         }
     }
 }

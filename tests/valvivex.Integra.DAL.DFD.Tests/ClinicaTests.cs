@@ -80,6 +80,10 @@ namespace valvivex.Integra.DAL.DFD.Tests
             Assert.Empty(_dal.GetPaziente(code).Esenzioni);
             DALException ex = Assert.Throws<DALException>(() => _dal.SaveEsenzionePaziente(code, Esenzione("")));
             Assert.Equal(DALException.ExceptionCode.INVALID_INPUT_PARAM, (DALException.ExceptionCode)ex.Code);
+
+            Archivio.Sql(_archivio.Db, "ALTER TABLE fpf_esenzioni RENAME COLUMN codice_ssn TO codice_ssn_vecchio");
+            ex = Assert.Throws<DALException>(() => _dal.UpdateEsenzionePaziente(code, Esenzione("E01")));
+            Assert.Equal(DALException.ExceptionCode.INDFD_14041, (DALException.ExceptionCode)ex.Code);
         }
 
         [Fact]
@@ -199,12 +203,16 @@ namespace valvivex.Integra.DAL.DFD.Tests
         public void ImportsACdaLabReportWithAnNreAndA15CharacterSsnNumber()
         {
             Archivio.Paziente("RSSMRA80A01H501U", "Rossi", "Mario");
+            Guid altroEsito = Guid.NewGuid();
+            Archivio.Sql(_archivio.Db, "INSERT INTO fpf_esami VALUES (@p0, '', ''); INSERT INTO fpf_esami_esiti (rowguid, id, codice_reg, codice_referto_sole) "
+                + "VALUES (@p1, @p0, '90.44.1', 'ALTRO')", Guid.NewGuid(), altroEsito);
             string referto = Referto.Replace("<effectiveTime", "<inFulfillmentOf><order><id root='2.16.840.1.113883.2.9.4.3.9' extension='080A01234567890'/>"
                 + "<id root='2.16.840.1.113883.2.9.4.3.8' extension='080A00123456789'/></order></inFulfillmentOf><effectiveTime");
 
             _dal.ImportaRefertoFromCDA(XDocument.Parse(referto), null, null);
 
             Assert.Equal(2, TestHelper.GetEsitiLaboratorioFromIdCDA("REF-1").Count);
+            Assert.Equal("ALTRO", Scalar("SELECT codice_referto_sole FROM fpf_esami_esiti WHERE rowguid = @p0", altroEsito));
         }
 
         [Fact]

@@ -277,6 +277,9 @@ namespace valvivex.Integra.DAL.DFD.DALC {
            paziente.ConvertPazienteFromIntegraToFpf(ref r);
            r.Update(ref Utils.oGB.MyDB, true);
         }
+        if (r.rc != "OK") {
+          throw new Exception(r.rc);
+        }
       } catch (Exception ex) {
         DalIntegraLogger.Current.Error(ex.Message, ex);
         throw new DALException(ex, DALException.ExceptionCode.INTDALC_00047, new string[] { codePaziente });

@@ -187,6 +187,8 @@ namespace valvivex.Integra.DAL.DFD.DALC
                     if (esenzioneDFD.rc != "OK")
                         throw new DFD.Exceptions.DFDDALException(DFD.Exceptions.DFDDALException.ExceptionCode.INTDFDDAL_02040, esenzione.GetCodiceEsenzione(), idPaziente.ToString(), esenzioneDFD.rc);
                 }
+                else if (esenzioneDFD.rc != "NF")
+                    throw new Exception(esenzioneDFD.rc);
             }
             catch (valvivex.Integra.Exceptions.IntegraException exc)
             {

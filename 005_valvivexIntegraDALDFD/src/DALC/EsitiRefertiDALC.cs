@@ -184,7 +184,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
                 }
 
                 // Lettura da codice referto (Questo valore passa per Regione che lo riformatta toglcendo gli eventuali '+' o zero di riempimento a sinistra)
-                if ((esame.rc != "OK") && !String.IsNullOrEmpty(codiceRefertoSole1_5))
+                if ((esame.rc != "OK") && !String.IsNullOrEmpty(codiceReferto))
                 {
                     String parte1 = ""; String parte2 = "";
                     if (codiceReferto.Length == 18) // NNNN+NNNNNRRRRRRRRRR
@@ -198,7 +198,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
                         parte2 = codiceReferto.Substring(6, 10);
                     }
                     sql = String.Concat("SELECT ES.* FROM fpf_esami_esiti ES LEFT JOIN fpf_esami EX ON ES.id = EX.rowguid WHERE EX.estremi_1 = ", parte1.SQLString(), " AND EX.estremi_2 = ", parte2.SQLString(), " AND ES.codice_reg = ", CodiceRegEsame.SQLString(), " ");
-                    if ((Utils.oGB.MyDB.getView(ref wDV, sql, "fpf_esami_esiti") == "OK") && (wDV.Count > 0))
+                    if ((parte1 != "") && (Utils.oGB.MyDB.getView(ref wDV, sql, "fpf_esami_esiti") == "OK") && (wDV.Count > 0))
                         esame.Load_Record(wDV, ref Utils.oGB.MyDB);
                 }
 

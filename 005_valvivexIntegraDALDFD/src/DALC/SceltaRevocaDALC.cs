@@ -66,7 +66,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
             catch (Exception ex)
             {
                 DalIntegraLogger.Current.Error(ex.Message.ToString(), ex);
-                throw new DALException(ex, DALException.ExceptionCode.PazienteSceltaRevocaNonTrovato, dataScelta.Value.ToString("dd/MM/yyyy"), codePaziente);
+                throw new DALException(ex, DALException.ExceptionCode.PazienteSceltaRevocaNonTrovato, dataScelta?.ToString("dd/MM/yyyy"), codePaziente);
             }
         }
 
@@ -163,10 +163,10 @@ namespace valvivex.Integra.DAL.DFD.DALC
                 {
                     Helper.ConvertSceltaRevocaFromIntegraToFpf(paziente.DatiSceltaRevoca, ref _paz);
                     _paz.Update(ref Utils.oGB.MyDB, true);
-
-                    if (_paz.rc != "OK")
-                        throw new DFDDALException(DFDDALException.ExceptionCode.INTDFDDAL_02050, _paz.id_assistito.ToString(), paziente.DatiSceltaRevoca.DataScelta.Value.ToString("dd/MM/yyyy"), _paz.rc);
                 }
+
+                if (_paz.rc != "OK")
+                    throw new DFDDALException(DFDDALException.ExceptionCode.INTDFDDAL_02050, _paz_id.ToString(), paziente.DatiSceltaRevoca.DataScelta?.ToString("dd/MM/yyyy"), _paz.rc);
             }
             catch (IntegraException iex)
             {
@@ -176,7 +176,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
             catch (Exception ex)
             {
                 DalIntegraLogger.Current.Error(ex.Message.ToString(), ex);
-                throw new DALException(ex, DALException.ExceptionCode.PazienteAggiornaSceltaRevoca, _paz_id.ToString(), paziente.DatiSceltaRevoca.DataScelta.Value.ToString("dd/MM/yyyy"));
+                throw new DALException(ex, DALException.ExceptionCode.PazienteAggiornaSceltaRevoca, _paz_id.ToString(), paziente.DatiSceltaRevoca.DataScelta?.ToString("dd/MM/yyyy"));
             }
         }
 
