@@ -82,6 +82,8 @@ namespace valvivex.Integra.DAL.DFD
             {
                 Data_Titolare temp_titolare = new Data_Titolare();
                 temp_titolare = temp_titolare.Load(titolare, typeof(Data_Titolare), ref strMsgErr);
+                if (strMsgErr != "")
+                    throw new DFDDALException(DFDDALException.ExceptionCode.INTDFDDAL_02000, new string[] { "Impossibile aprire il file " + titolare + "\n" + strMsgErr });
                 oGB.obj_Titolare = temp_titolare;
                 last_titolare_load = DateTime.Now;
                 last_file_titolare = titolare;
@@ -183,6 +185,8 @@ namespace valvivex.Integra.DAL.DFD
             connection.Password_Assistiti        = crypt.decode((string)Registry.GetValue(regString, "master_pwd", ""), true);
             connection.DataSource_Assistiti      = (string)Registry.GetValue(regString, "master_path", "");
             connection.InitialCatalog_Assistiti  = (string)Registry.GetValue(regString, "master_name", "");
+            if (oGB.MyDB == null)
+                oGB.MyDB = new SQL(ref oGB);
             oGB.MyDB.Archivio_Rete               = (string)Registry.GetValue(regString, "master_rete", "");
             last_file_connessione = "master";
 

@@ -58,12 +58,15 @@ namespace valvivex.Integra.DAL.DFD.Tests
         [InlineData("connessione", "Impossibile aprire il file")]
         [InlineData("database", "Impossibile aprire il database")]
         [InlineData("titolare", "Impossibile determinare il titolare del database")]
+        [InlineData("titolare.xml", "Impossibile aprire il file")]
         [InlineData("utente", null)]
         [InlineData("rete", null)]
         public void FailsWithTheArchiveErrorCode(string guasto, string parametro)
         {
             if (guasto == "connessione")
                 File.Delete(Path.Combine(_archivio.Dir, "connessione.xml"));
+            else if (guasto == "titolare.xml")
+                File.Delete(Path.Combine(_archivio.Dir, guasto));
             else if (guasto == "database")
                 File.Delete(_archivio.Db);
             else if (guasto == "titolare")
@@ -94,6 +97,8 @@ namespace valvivex.Integra.DAL.DFD.Tests
             Assert.Equal("Master", dal.GetPaziente(g.ToString(), TipoArchivioClinico.Unified).Cognome);
             Assert.Equal(_archivio.Db, Utils.oGB.MyDB.DataSource);
             Assert.Null(dal.GetPaziente(g.ToString()));
+            dal.Close();
+            Assert.Equal("Master", dal.GetPaziente(g.ToString(), TipoArchivioClinico.Unified).Cognome);
         }
 
         [Fact]
