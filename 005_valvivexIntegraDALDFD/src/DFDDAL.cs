@@ -1175,7 +1175,7 @@ namespace valvivex.Integra.DAL.DFD
 
         public List<CustomTypes.PrestazioneExtra> GetTipoPPIPDaRendicontare(string codProdotto, string tipoDaRendicontare = null)
         {
-            return _prestazioniExtra.GetTipoPPIP(codProdotto, null);
+            return _prestazioniExtra.GetTipoPPIP(codProdotto, tipoDaRendicontare);
         }
 
         public bool RegistraRendicontazionePPIP(CustomTypes.PrestazioneExtra prestazione, DateTime dataRendicontazione)
