@@ -36,6 +36,7 @@ namespace valvivex.CareMap.Tests
             // No MONO_IOMAP here: FileConfiguration's backslash path stays one directory name inside
             // Dir, the same for the services and for this process, as every reader goes through it.
             Environment.SetEnvironmentVariable("AppData", Path.Combine(Dir, "appdata"));
+            valvivex.CareMap.Proxy.Client.DependencyService.Set<valvivex.CareMap.Proxy.Client.IConfiguration, valvivex.CareMap.Proxy.Client.FileConfiguration>();
             AddCertificate("RSSMRA80A01H501U", "doc");
             machineCertificates = CareMapMachineCertificates().Select(c => c.Thumbprint).ToArray();
             StandIn = Services.Program.Start("http://127.0.0.1:8000/", "https://127.0.0.1:8443/");

@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using Org.BouncyCastle.Cms;
+using valvivex.CareMap.Core;
 using valvivex.CareMap.Proxy.Client;
 using Xunit;
 
@@ -158,6 +160,18 @@ namespace valvivex.CareMap.Tests
             Assert.Equal(new[] { missed.XmlData }, await fixture.Answers("1301"));
             var later = await fixture.Send(port, "?region=03&requestId=1302", string.Format(Siss, ""));
             Assert.Equal(new[] { later.XmlData }, await fixture.Answers("1302"));
+        }
+
+        [Fact]
+        public async Task J1_stop_ends_the_listener_while_no_request_arrives()
+        {
+            const int port = 16569;
+            var listener = new CareMapHttpListener();
+            listener.Start($"http://127.0.0.1:{port}/");
+            Assert.Equal("1.0.0.0", (await fixture.Send(port, "", "versioncheck")).XmlData);
+            await Task.Delay(1000);
+            listener.Stop();
+            await Assert.ThrowsAsync<HttpRequestException>(() => fixture.Send(port, "", "versioncheck"));
         }
 
         [Fact]

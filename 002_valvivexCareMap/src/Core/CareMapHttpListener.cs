@@ -37,6 +37,8 @@ namespace valvivex.CareMap.Core
 
             tokenSource = new CancellationTokenSource();
             var ct = tokenSource.Token;
+            // Stop unblocks the GetContext in progress, so the loop sees the cancellation at once
+            ct.Register(listener.Stop);
             Task.Run(async () =>
             {
                 ct.ThrowIfCancellationRequested();
@@ -55,7 +57,7 @@ namespace valvivex.CareMap.Core
                     {
 
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (!ct.IsCancellationRequested)
                     {
                         Log.Current.Error(ex, ex.Message);
                         OnError?.Invoke(ex);
