@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Org.BouncyCastle.Cms;
 using valvivex.CareMap.Core;
+using valvivex.CareMap.Core.Client;
 using valvivex.CareMap.Proxy.Client;
 using Xunit;
 
@@ -190,6 +194,38 @@ namespace valvivex.CareMap.Tests
             new FileConfiguration().ResetCertificate(cf);
             answer = await fixture.Send(CareMapFixture.Development, query, "<getAgreements/>");
             Assert.Equal(500, (int)answer.Response.StatusCode);
+        }
+
+        [Fact]
+        public void J6_saml_assertions_have_unqualified_attributes_and_true_instants_west_of_utc()
+        {
+            var tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "America/St_Johns");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var headers = new NameValueCollection { { "saml", "true" }, { "CodiceFiscaleMedico", Cf } };
+                var envelope = XDocument.Parse(new SamlAssertionsBuilder().Create("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Header /><s:Body><getAgreements/></s:Body></s:Envelope>", "https://127.0.0.1:8443/sist/aslba/IGestoreConsensoService", "getAgreements", headers));
+                var now = DateTimeOffset.UtcNow;
+                Action<XElement, string, double, double> instant = (element, name, from, to) =>
+                    Assert.InRange((DateTimeOffset.ParseExact((string)element.Attribute(name), new[] { "yyyy-MM-dd'T'HH:mm:ss.fffK", "yyyy-MM-dd'T'HH:mm:sszzz" }, CultureInfo.InvariantCulture, DateTimeStyles.None) - now).TotalMinutes, from, to);
+                var assertions = envelope.Descendants(XName.Get("Assertion", "urn:oasis:names:tc:SAML:2.0:assertion")).ToList();
+                Assert.Equal(new[] { "identity-assertion", "authorization-assertion", "applicative-assertion" }, assertions.Select(a => (string)a.Attribute("ID")));
+                foreach (var assertion in assertions)
+                {
+                    Assert.Equal("2.0", (string)assertion.Attribute("Version"));
+                    instant(assertion, "IssueInstant", -1, 1);
+                    var conditions = assertion.Elements().Single(e => e.Name.LocalName == "Conditions");
+                    instant(conditions, "NotBefore", -31, -29);
+                    instant(conditions, "NotOnOrAfter", 0, 2);
+                    assertion.Elements().Where(e => e.Name.LocalName == "AuthnStatement").ToList().ForEach(e => instant(e, "AuthnInstant", -1, 1));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Theory]

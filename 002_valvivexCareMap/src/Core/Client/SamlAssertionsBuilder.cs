@@ -70,10 +70,10 @@ namespace valvivex.CareMap.Core.Client
             XmlNode security = envelope.SelectSingleNode("/s:Envelope/s:Header", nsMan);
 
             this.dataEmissione = dataEmissione == default(DateTime) ? DateTime.Now : dataEmissione;
-            this.dataEmissioneToString = dataEmissione.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss.fff'Z'");
-            this.authInstant = dataEmissione.ToString(@"yyyy-MM-dd'T'HH\:mm\:sszz00");
-            this.notBeforeDate = dataEmissione.AddMinutes(-30).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss'+'") + TimeZoneUTC(dataEmissione);
-            this.notAfterDate = dataEmissione.AddMinutes(1).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss'+'") + TimeZoneUTC(dataEmissione);
+            this.dataEmissioneToString = dataEmissione.ToUniversalTime().ToString(@"yyyy-MM-dd'T'HH\:mm\:ss.fff'Z'");
+            this.authInstant = dataEmissione.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(dataEmissione);
+            this.notBeforeDate = dataEmissione.AddMinutes(-30).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(dataEmissione);
+            this.notAfterDate = dataEmissione.AddMinutes(1).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(dataEmissione);
 
             using (XmlWriter xw = security.CreateNavigator().AppendChild())
             {
@@ -88,9 +88,9 @@ namespace valvivex.CareMap.Core.Client
         private void IdentityAssertion(XmlWriter xw, string codiceFiscaleMedico)
         {
             xw.WriteStartElement(SAML_PREFIX, "Assertion", SAML20_NS);
-            xw.WriteAttributeString(SAML_PREFIX, "ID", SAML20_NS, "identity-assertion");
-            xw.WriteAttributeString(SAML_PREFIX, "Version", SAML20_NS, "2.0");
-            xw.WriteAttributeString(SAML_PREFIX, "IssueInstant", SAML20_NS, this.dataEmissioneToString);
+            xw.WriteAttributeString("ID", "identity-assertion");
+            xw.WriteAttributeString("Version", "2.0");
+            xw.WriteAttributeString("IssueInstant", this.dataEmissioneToString);
             xw.WriteAttributeString(WSU_PREFIX, "Id", WSSECURITY_UTIL_NS, "identity-assertion");
             xw.WriteAttributeString(XSI_PREFIX, "schemaLocation", XMLSCHEMA_NS, "urn:oasis:names:tc:SAML:2.0:assertion saml-schema-assertion-2.0.xsd");
             xw.WriteStartElement(SAML_PREFIX, "Issuer", SAML20_NS);
@@ -123,9 +123,9 @@ namespace valvivex.CareMap.Core.Client
 
 
             xw.WriteStartElement(SAML_PREFIX, "Assertion", SAML20_NS);
-            xw.WriteAttributeString(SAML_PREFIX, "ID", SAML20_NS, "applicative-assertion");
-            xw.WriteAttributeString(SAML_PREFIX, "Version", SAML20_NS, "2.0");
-            xw.WriteAttributeString(SAML_PREFIX, "IssueInstant", SAML20_NS, this.dataEmissioneToString);
+            xw.WriteAttributeString("ID", "applicative-assertion");
+            xw.WriteAttributeString("Version", "2.0");
+            xw.WriteAttributeString("IssueInstant", this.dataEmissioneToString);
             xw.WriteAttributeString(WSU_PREFIX, "Id", WSSECURITY_UTIL_NS, "applicative-assertion");
             xw.WriteAttributeString(XSI_PREFIX, "schemaLocation", XMLSCHEMA_NS, "urn:oasis:names:tc:SAML:2.0:assertion saml-schema-assertion-2.0.xsd");
             xw.WriteStartElement(SAML_PREFIX, "Issuer", SAML20_NS);
@@ -157,7 +157,7 @@ namespace valvivex.CareMap.Core.Client
             this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-vendor", "VALVIVEX");
             this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-version", this.versioneApplicazione);
             this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-nonce", nonce);
-            this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-created", ora.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss'+'") + this.TimeZoneUTC(ora));
+            this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-created", ora.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + this.TimeZoneUTC(ora));
             this.Attribute(xw, "urn:oasis:names:tc:sist:1.0:subject:subject-application-digest", digest);
             this.Attribute(xw, "urn:oasis:names:tc:xacml:1.0:subject:subject-id", codiceFiscaleMedico);
             this.Attribute(xw, "urn:oasis:names:tc:xspa:1.0:subject:organization-id", codiceStruttura);
@@ -182,9 +182,9 @@ namespace valvivex.CareMap.Core.Client
         private void AuthorizationAssertion(XmlWriter xw, string targetUri, string action, string operatorId)
         {
             xw.WriteStartElement(SAML_PREFIX, "Assertion", SAML20_NS);
-            xw.WriteAttributeString(SAML_PREFIX, "ID", SAML20_NS, "authorization-assertion");
-            xw.WriteAttributeString(SAML_PREFIX, "Version", SAML20_NS, "2.0");
-            xw.WriteAttributeString(SAML_PREFIX, "IssueInstant", SAML20_NS, this.dataEmissioneToString);
+            xw.WriteAttributeString("ID", "authorization-assertion");
+            xw.WriteAttributeString("Version", "2.0");
+            xw.WriteAttributeString("IssueInstant", this.dataEmissioneToString);
             xw.WriteAttributeString(WSU_PREFIX, "Id", WSSECURITY_UTIL_NS, "authorization-assertion");
             xw.WriteAttributeString(XSI_PREFIX, "schemaLocation", XMLSCHEMA_NS, "urn:oasis:names:tc:SAML:2.0:assertion saml-schema-assertion-2.0.xsd");
             xw.WriteStartElement(SAML_PREFIX, "Issuer", SAML20_NS);
@@ -249,11 +249,14 @@ namespace valvivex.CareMap.Core.Client
 
         private string AppIdDigest(String nonce, DateTime time, string codiceApp)
         {
-            SHA1 sha1 = SHA1.Create();
             String adigest;
-            string appId = nonce + time.ToString(@"yyyy-MM-dd'T'HH\:mm\:sszz00") + codiceApp;
+            string appId = nonce + time.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(time) + codiceApp;
             byte[] encoded = Encoding.ASCII.GetBytes(appId);
-            byte[] digest = sha1.ComputeHash(encoded);
+            byte[] digest;
+            using (SHA1 sha1 = SHA1.Create())
+            {
+                digest = sha1.ComputeHash(encoded);
+            }
             // Codifico base64
             adigest = Convert.ToBase64String(digest);
             return adigest;
@@ -261,8 +264,9 @@ namespace valvivex.CareMap.Core.Client
 
         private string TimeZoneUTC(DateTime time)
         {
-            TimeZone timezone = TimeZone.CurrentTimeZone;
-            return timezone.GetUtcOffset(time).Hours.ToString("00") + timezone.GetUtcOffset(time).Minutes.ToString("00");
+            // the zone of DateTime.Now, signed: +0100, -0330
+            TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(time);
+            return (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
         }
 
         private class HeadersKeys
