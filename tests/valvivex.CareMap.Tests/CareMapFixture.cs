@@ -90,7 +90,7 @@ namespace valvivex.CareMap.Tests
             }
         }
 
-        private void Run(string file, string arguments)
+        public void Run(string file, string arguments)
         {
             var process = Process.Start(new ProcessStartInfo(file, arguments) { WorkingDirectory = Dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             var output = process.StandardOutput.ReadToEndAsync();

@@ -11,6 +11,7 @@ using System.Xml.Linq;
 using Org.BouncyCastle.Cms;
 using valvivex.CareMap.Core;
 using valvivex.CareMap.Core.Client;
+using valvivex.CareMap.Core.Client.Security.SSLCertificate;
 using valvivex.CareMap.Proxy.Client;
 using Xunit;
 
@@ -225,6 +226,27 @@ namespace valvivex.CareMap.Tests
             {
                 Environment.SetEnvironmentVariable("TZ", tz);
                 TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Theory]
+        [InlineData("/CN=VALVIVEX-CAREMAP-OLD", false)]
+        [InlineData("/O=Test/CN=VALVIVEX-CAREMAP", true)]
+        public void Ssl_certificate_is_found_by_its_whole_name(string subject, bool found)
+        {
+            fixture.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout ssl.key -out ssl.pem -days 1 -subj " + subject);
+            var certificate = new X509Certificate2(Path.Combine(fixture.Dir, "ssl.pem"));
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(certificate);
+            try
+            {
+                Assert.Equal(found, new Windows10Certificate("", "").Validate());
+            }
+            finally
+            {
+                store.Remove(certificate);
+                store.Close();
             }
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 
 namespace valvivex.CareMap.Core.Client.Security.SSLCertificate
@@ -34,6 +35,7 @@ namespace valvivex.CareMap.Core.Client.Security.SSLCertificate
                 };
                 process.StartInfo = startInfo;
                 process.Start();
+                process.BeginErrorReadLine();
                 var output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Log.Current.Information($"Result: {process.ExitCode} - Response: {output}");
@@ -72,7 +74,7 @@ namespace valvivex.CareMap.Core.Client.Security.SSLCertificate
             foreach (X509Store store in stores)
             {
                 store.Open(OpenFlags.ReadWrite);
-                var certificateCollection = store.Certificates.Find(X509FindType.FindBySubjectName, subjectName, false);
+                var certificateCollection = FindByName(store, subjectName);
                 store.RemoveRange(certificateCollection);
                 store.Close();
             }
@@ -81,9 +83,13 @@ namespace valvivex.CareMap.Core.Client.Security.SSLCertificate
         {
             var store = new X509Store(storeName, storeLocation);
             store.Open(OpenFlags.ReadWrite);
-            var isValid = store.Certificates.Find(X509FindType.FindBySubjectName, subjectName, false).Count > 0 ? true : false;
+            var isValid = FindByName(store, subjectName).Count > 0 ? true : false;
             store.Close();
             return isValid;
         }
+        // FindBySubjectName also takes the certificates whose name only contains subjectName
+        private static X509Certificate2Collection FindByName(X509Store store, string subjectName) =>
+            new X509Certificate2Collection(store.Certificates.Find(X509FindType.FindBySubjectName, subjectName, false).Cast<X509Certificate2>()
+                .Where(c => string.Equals(c.GetNameInfo(X509NameType.SimpleName, false), subjectName, StringComparison.OrdinalIgnoreCase)).ToArray());
     }
 }

@@ -35,22 +35,26 @@ namespace valvivex.CareMap.Core.Client.Security.SSLCertificate
             {
                 Log.Current.Error(e, e.Message);
             }
-            var script = GetScript();
+            //powershell -File vuole il percorso dello script, non il suo testo
+            var script = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ps1");
+            File.WriteAllText(script, GetScript());
             //permette l'esecuzione dello script
             ExecuteProcess("powershell.exe", " -WindowStyle Hidden Set-ExecutionPolicy Unrestricted");
             //si esegue lo script per creare il certificato
-            ExecuteProcess("powershell.exe", $" -WindowStyle Hidden -File {script}");
+            ExecuteProcess("powershell.exe", $" -WindowStyle Hidden -File \"{script}\"");
+            File.Delete(script);
             //si nevuta l'esecuzione dello script
             ExecuteProcess("powershell.exe", " -WindowStyle Hidden Set-ExecutionPolicy Restricted");
-            //si esporta il certicato
-            ExecuteProcess("certutil", $"-exportPFX -p a 813d9d2926346df3 \"{sCertName}\"");
+            //si esporta il certicato, con una password nuova a ogni registrazione
+            var password = Guid.NewGuid().ToString("N");
+            ExecuteProcess("certutil", $"-exportPFX -p {password} 813d9d2926346df3 \"{sCertName}\"");
             //si associano le varie porte di ASY ed i certificati
             using (X509Certificate2 certificate = new X509Certificate2())///si aggiungono i certificati sul sistema operativo
             {
                 var rawdata = ReadFile(sCertName);
                 var securestring = new SecureString();
-                securestring.InsertAt(0, 'a');
-                certificate.Import(rawdata, securestring, X509KeyStorageFlags.DefaultKeySet);
+                foreach (char c in password) securestring.AppendChar(c);
+                certificate.Import(rawdata, securestring, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
                 AddStore(certificate, StoreLocation.LocalMachine, StoreName.My, StoreName.AuthRoot);
                 //si corregge l'urlacl
                 ExecuteProcess("netsh", $"http add urlacl url=\"https://+:{Port}/\" user=everyone");
