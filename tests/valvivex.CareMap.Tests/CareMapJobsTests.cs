@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Org.BouncyCastle.Cms;
+using valvivex.CareMap.Core;
+using valvivex.CareMap.Core.Client;
+using valvivex.CareMap.Core.Client.Security.SSLCertificate;
 using valvivex.CareMap.Proxy.Client;
 using Xunit;
 
@@ -161,6 +168,18 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
+        public async Task J1_stop_ends_the_listener_while_no_request_arrives()
+        {
+            const int port = 16569;
+            var listener = new CareMapHttpListener();
+            listener.Start($"http://127.0.0.1:{port}/");
+            Assert.Equal("1.0.0.0", (await fixture.Send(port, "", "versioncheck")).XmlData);
+            await Task.Delay(1000);
+            listener.Stop();
+            await Assert.ThrowsAsync<HttpRequestException>(() => fixture.Send(port, "", "versioncheck"));
+        }
+
+        [Fact]
         public async Task J10_the_chosen_certificate_is_remembered_until_reset()
         {
             const string cf = "BNCLRD75B02F205Y";
@@ -176,6 +195,59 @@ namespace valvivex.CareMap.Tests
             new FileConfiguration().ResetCertificate(cf);
             answer = await fixture.Send(CareMapFixture.Development, query, "<getAgreements/>");
             Assert.Equal(500, (int)answer.Response.StatusCode);
+        }
+
+        [Fact]
+        public void J6_saml_assertions_have_unqualified_attributes_and_true_instants_west_of_utc()
+        {
+            var tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "America/St_Johns");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var headers = new NameValueCollection { { "saml", "true" }, { "CodiceFiscaleMedico", Cf } };
+                var envelope = XDocument.Parse(new SamlAssertionsBuilder().Create("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Header /><s:Body><getAgreements/></s:Body></s:Envelope>", "https://127.0.0.1:8443/sist/aslba/IGestoreConsensoService", "getAgreements", headers));
+                var now = DateTimeOffset.UtcNow;
+                Action<XElement, string, double, double> instant = (element, name, from, to) =>
+                    Assert.InRange((DateTimeOffset.ParseExact((string)element.Attribute(name), new[] { "yyyy-MM-dd'T'HH:mm:ss.fffK", "yyyy-MM-dd'T'HH:mm:sszzz" }, CultureInfo.InvariantCulture, DateTimeStyles.None) - now).TotalMinutes, from, to);
+                var assertions = envelope.Descendants(XName.Get("Assertion", "urn:oasis:names:tc:SAML:2.0:assertion")).ToList();
+                Assert.Equal(new[] { "identity-assertion", "authorization-assertion", "applicative-assertion" }, assertions.Select(a => (string)a.Attribute("ID")));
+                foreach (var assertion in assertions)
+                {
+                    Assert.Equal("2.0", (string)assertion.Attribute("Version"));
+                    instant(assertion, "IssueInstant", -1, 1);
+                    var conditions = assertion.Elements().Single(e => e.Name.LocalName == "Conditions");
+                    instant(conditions, "NotBefore", -31, -29);
+                    instant(conditions, "NotOnOrAfter", 0, 2);
+                    assertion.Elements().Where(e => e.Name.LocalName == "AuthnStatement").ToList().ForEach(e => instant(e, "AuthnInstant", -1, 1));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Theory]
+        [InlineData("/CN=VALVIVEX-CAREMAP-OLD", false)]
+        [InlineData("/O=Test/CN=VALVIVEX-CAREMAP", true)]
+        public void Ssl_certificate_is_found_by_its_whole_name(string subject, bool found)
+        {
+            fixture.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout ssl.key -out ssl.pem -days 1 -subj " + subject);
+            var certificate = new X509Certificate2(Path.Combine(fixture.Dir, "ssl.pem"));
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(certificate);
+            try
+            {
+                Assert.Equal(found, new Windows10Certificate("", "").Validate());
+            }
+            finally
+            {
+                store.Remove(certificate);
+                store.Close();
+            }
         }
 
         [Theory]
