@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Mono.Data.Sqlite;
 using valvivex.Integra.DAL;
 using valvivex.Integra.DAL.Exceptions;
@@ -118,6 +119,17 @@ namespace valvivex.Integra.Tests
             Assert.Equal(message, ex.Message);
             _uow.Commit();
             Assert.Equal(2, CommittedRows());
+        }
+
+        [Fact]
+        public void CurrentIsNotSharedAcrossThreads()
+        {
+            IDALUnitOfWork other = null;
+            Thread thread = new Thread(() => other = DALUnitOfWork.Current);
+            thread.Start();
+            thread.Join();
+            Assert.Same(DALUnitOfWork.Current, DALUnitOfWork.CommandExecute);
+            Assert.NotSame(DALUnitOfWork.Current, other);
         }
 
         [Theory]

@@ -19,6 +19,7 @@ namespace valvivex.Integra.DAL
 
         #region ------------- Attributes -----------------------
 
+        [ThreadStatic]
         private static IDALUnitOfWork instance = null;
         private static readonly object locker = new object();
 
@@ -27,8 +28,8 @@ namespace valvivex.Integra.DAL
         #region ------------- Properties -----------------------
 
         /// <summary>
-        /// Created once under the lock, with a pool of OleDbConnection. The second null check stops
-        /// two threads that both saw null from each creating an instance.
+        /// Created once per thread, with its own pool of OleDbConnection, so two threads never share
+        /// the stored connection, transaction and flag.
         /// </summary>
         public static IDALUnitOfWork Current
         {
@@ -50,8 +51,8 @@ namespace valvivex.Integra.DAL
         }
 
         /// <summary>
-        /// These three properties return the same shared instance under different interfaces, so
-        /// they share one connection and one transaction.
+        /// These three properties return the calling thread's instance under different interfaces, so
+        /// on one thread they share one connection and one transaction.
         /// </summary>
         public static IConnectionProvider ConnectionProvider
         {
@@ -225,19 +226,21 @@ namespace valvivex.Integra.DAL
 
             try
             {
-                IDbCommand command = GetConnection(connectionString).CreateCommand();
-                command.CommandText = commandText;
-                command.Transaction = GetTransaction();
-
-                if (parameters != null)
+                using (IDbCommand command = GetConnection(connectionString).CreateCommand())
                 {
-                    foreach (IDbDataParameter parameter in parameters)
-                    {
-                        command.Parameters.Add(parameter);
-                    }
-                }
+                    command.CommandText = commandText;
+                    command.Transaction = GetTransaction();
 
-                affectedRows = command.ExecuteNonQuery();
+                    if (parameters != null)
+                    {
+                        foreach (IDbDataParameter parameter in parameters)
+                        {
+                            command.Parameters.Add(parameter);
+                        }
+                    }
+
+                    affectedRows = command.ExecuteNonQuery();
+                }
             }
             catch (IntegraException iEx)
             {
@@ -262,35 +265,37 @@ namespace valvivex.Integra.DAL
 
             try
             {
-                IDbCommand command = GetConnection(connectionString).CreateCommand();
-                command.CommandText = commandText;
-                command.Transaction = GetTransaction();
+                using (IDbCommand command = GetConnection(connectionString).CreateCommand())
+                {
+                    command.CommandText = commandText;
+                    command.Transaction = GetTransaction();
 
-                if (parameters != null)
-                {
-                    foreach (IDbDataParameter parameter in parameters)
+                    if (parameters != null)
                     {
-                        command.Parameters.Add(parameter);
+                        foreach (IDbDataParameter parameter in parameters)
+                        {
+                            command.Parameters.Add(parameter);
+                        }
                     }
-                }
 
-                // A count of 0 means "at least one row", not "exactly zero". Any other count must
-                // match exactly: with numberOfRows 3 and 2 rows changed, INTDAL_02020 is raised
-                // with "2" and "3" and the transaction is rolled back.
-                if (numberOfRows == 0)
-                {
-                    //the command executed will affect more than 0 rows
-                    if (command.ExecuteNonQuery() == 0)
+                    // A count of 0 means "at least one row", not "exactly zero". Any other count must
+                    // match exactly: with numberOfRows 3 and 2 rows changed, INTDAL_02020 is raised
+                    // with "2" and "3" and the transaction is rolled back.
+                    if (numberOfRows == 0)
                     {
-                        throw new DALException(DALException.ExceptionCode.INTDAL_02020, "0", ">0");
+                        //the command executed will affect more than 0 rows
+                        if (command.ExecuteNonQuery() == 0)
+                        {
+                            throw new DALException(DALException.ExceptionCode.INTDAL_02020, "0", ">0");
+                        }
                     }
-                }
-                else
-                {
-                    int affectedRows = command.ExecuteNonQuery();
-                    if (affectedRows != numberOfRows)
+                    else
                     {
-                        throw new DALException(DALException.ExceptionCode.INTDAL_02020, affectedRows.ToString(), numberOfRows.ToString());
+                        int affectedRows = command.ExecuteNonQuery();
+                        if (affectedRows != numberOfRows)
+                        {
+                            throw new DALException(DALException.ExceptionCode.INTDAL_02020, affectedRows.ToString(), numberOfRows.ToString());
+                        }
                     }
                 }
             }
@@ -362,19 +367,21 @@ namespace valvivex.Integra.DAL
 
             try
             {
-                IDbCommand command = GetConnection(connectionString).CreateCommand();
-                command.CommandText = commandText;
-                command.Transaction = GetTransaction();
-
-                if (parameters != null)
+                using (IDbCommand command = GetConnection(connectionString).CreateCommand())
                 {
-                    foreach (IDbDataParameter parameter in parameters)
-                    {
-                        command.Parameters.Add(parameter);
-                    }
-                }
+                    command.CommandText = commandText;
+                    command.Transaction = GetTransaction();
 
-                return command.ExecuteScalar();
+                    if (parameters != null)
+                    {
+                        foreach (IDbDataParameter parameter in parameters)
+                        {
+                            command.Parameters.Add(parameter);
+                        }
+                    }
+
+                    return command.ExecuteScalar();
+                }
             }
             catch (Exception ex)
             {
