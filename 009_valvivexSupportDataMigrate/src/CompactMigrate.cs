@@ -19,6 +19,7 @@ namespace valvivex.Support.DataMigrate
         public override DataTable GetData(DbCommand command)
         {
             command.Connection = (SqlCeConnection)this.Connection;
+            if (this.Transaction != null) { command.Transaction = (SqlCeTransaction)this.Transaction; }
             SqlCeDataAdapter adapter = new SqlCeDataAdapter((SqlCeCommand)command);
             DataTable dt = new DataTable();
             adapter.Fill(dt);

@@ -17,7 +17,8 @@ namespace valvivex.Support.DataMigrate
             SqlCeConnection connCompact = new SqlCeConnection(compactConn);
             connCompact.Open();
             SqlConnection connSqlserver = new SqlConnection(sqlserverConn);
-            connSqlserver.Open();
+            try { connSqlserver.Open(); }
+            catch { connCompact.Close(); throw; }
 
             if (migrateMode == "0")
             {
@@ -64,6 +65,11 @@ namespace valvivex.Support.DataMigrate
                     _destMigrate.Transaction.Dispose();
                 }
                 throw;
+            }
+            finally
+            {
+                if (_destMigrate != null) { _destMigrate.Terminate(); }
+                if (_sourceMigrate != null) { _sourceMigrate.Terminate(); }
             }
         }
 

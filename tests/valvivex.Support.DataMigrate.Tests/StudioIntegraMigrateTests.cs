@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
+using Mono.Unix;
 using Xunit;
 
 namespace valvivex.Support.DataMigrate.Tests
@@ -100,6 +102,31 @@ namespace valvivex.Support.DataMigrate.Tests
             Assert.Throws<SqliteException>(() => Run(mode));
 
             Assert.Equal("0", Sql(Dest(mode), "SELECT COUNT(*) FROM paziente"));
+        }
+
+        // the files of the test's folder this process holds open, as /proc/self/fd lists them
+        private string[] OpenFiles()
+        {
+            return Directory.GetFiles("/proc/self/fd").Select(UnixPath.TryReadLink).Where(f => f != null && f.StartsWith(_dir)).ToArray();
+        }
+
+        [Fact]
+        public void Run_ClosesBothConnections()
+        {
+            Sql(_compact, Schema + Pazienti);
+            Sql(_server, Schema);
+            StudioIntegraMigrate migrate = new StudioIntegraMigrate();
+
+            // a server that cannot be opened: the compact connection opened before it is closed too
+            Assert.ThrowsAny<Exception>(() => migrate.Run("Data Source=" + _compact, "Data Source=" + _dir + "/none.db", "AAA", "0"));
+            Assert.Empty(OpenFiles());
+
+            migrate.Run("Data Source=" + _compact, "Data Source=" + _server, "AAA", "0");
+            // SQLite lets a closed database go once the statements of the run's dropped commands are finalized
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Empty(OpenFiles());
+            GC.KeepAlive(migrate);
         }
 
         [Fact]
