@@ -78,7 +78,8 @@ namespace valvivex.CareMap.Presentation.Exceptions
                 exception = e;
             }
 
-            exception = new Exception(errorMessage);
+            // The read failure, if any, is kept as the cause.
+            exception = new Exception(errorMessage, exception);
 
             // T needs a public constructor taking an Exception. With RestException this gives
             // "Errore nell'invocazione del servizio - NotFound - Not Found".

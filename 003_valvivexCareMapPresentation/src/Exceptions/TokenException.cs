@@ -5,9 +5,9 @@ namespace valvivex.CareMap.Presentation.Exceptions
     public class TokenException : BaseException
     {
         /// <summary>
-        /// Static, so every instance shares it. The last constructor given a code sets it.
+        /// The code this error was created with; 0 when it wraps another exception.
         /// </summary>
-        public static int InternalErrorCode { get; private set; }
+        public int InternalErrorCode { get; private set; }
 
         public TokenException(string message, int internalErrorCode) : base(message)
         {
