@@ -104,9 +104,10 @@ namespace valvivex.CareMap.Presentation
                     // or passwords are altered before encoding.
                     var basicAuthentication = Encoding.ASCII.GetBytes($"{credentials.Username}:{password}");
                     var basicAuthenticationBase64Encoded = "Basic " + Convert.ToBase64String(basicAuthentication);
-                    // Date is formatted as an RFC 1123 string. The same string goes into the Date
-                    // header and into the signed text, so both must come from this one variable.
-                    var date = DateTime.Now.ToString("R");
+                    // Date is the UTC time as an RFC 1123 string, which is labelled GMT. The same
+                    // string goes into the Date header and into the signed text, so both must come
+                    // from this one variable.
+                    var date = DateTime.UtcNow.ToString("R");
                     var signature = RSA.Encrypt(HSSignCertificate.Get(), basicAuthenticationBase64Encoded + date);
 
                     // Clear drops the Bearer header left by an earlier call before the Basic
@@ -315,7 +316,7 @@ namespace valvivex.CareMap.Presentation
         {
             var token = await GetToken(request.UserFiscalCode);
             var authentication = "Bearer " + token;
-            var date = DateTime.Now.ToString("R");
+            var date = DateTime.UtcNow.ToString("R");
 
             client.DefaultRequestHeaders.Clear();
             client.DefaultRequestHeaders.Add("Authorization", authentication ?? "");
