@@ -161,7 +161,7 @@ namespace valvivex.CareMap.Presentation
 
     public class Client : IClient
     {
-        private readonly System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel> channelFactory;
+        private System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel> channelFactory;
 
         public Client(IConfiguration configuration)
         {
@@ -212,9 +212,10 @@ namespace valvivex.CareMap.Presentation
         public string GetToken(string username, string password, string cartellaClinica, string versione)
         {
             var request = new HP.GetTokenRequest() { Body = new HP.GetTokenRequestBody() { username = username, password = password, codCartellaClinica = cartellaClinica, verCartellaClinica = versione } };
+            var service = Service;
             try
             {
-                var response = Service.GetToken(request)?.Body?.GetTokenResult;
+                var response = service.GetToken(request)?.Body?.GetTokenResult;
                 if (response == null)
                 {
                     throw new InvalidOperationException("500 - Il servizio non ha restituito alcuna risposta");
@@ -229,18 +230,30 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    channelFactory.Abort();
+                    // Aborting a channel may take the factory's transport with it (Mono does), so
+                    // the factory is built again for the calls that follow.
+                    service.Abort();
+                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
                 }
                 throw;
+            }
+            finally
+            {
+                // An aborted channel is already closed.
+                if (service.State == System.ServiceModel.CommunicationState.Opened)
+                {
+                    service.Close();
+                }
             }
         }
 
         public async Task<string> GetTokenAsync(string username, string password, string codiceCartellaClinica = null, string versioneCartellaClinica = null)
         {
             var request = new HP.GetTokenRequest() { Body = new HP.GetTokenRequestBody() { username = username, password = password, codCartellaClinica = codiceCartellaClinica, verCartellaClinica = versioneCartellaClinica } };
+            var service = Service;
             try
             {
-                var response = (await Service.GetTokenAsync(request))?.Body?.GetTokenResult;
+                var response = (await service.GetTokenAsync(request))?.Body?.GetTokenResult;
                 if (response == null)
                 {
                     throw new InvalidOperationException("500 - Il servizio non ha restituito alcuna risposta");
@@ -255,9 +268,17 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    channelFactory.Abort();
+                    service.Abort();
+                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
                 }
                 throw;
+            }
+            finally
+            {
+                if (service.State == System.ServiceModel.CommunicationState.Opened)
+                {
+                    service.Close();
+                }
             }
         }
 
@@ -273,10 +294,11 @@ namespace valvivex.CareMap.Presentation
             var request = new HP.GetInfoPazienteRequest() { Body = new HP.GetInfoPazienteRequestBody() { codFiscaleAssitito = codiceFiscaleAssistito, username = username, password = password } };
 
             bool pazienteNonTrovatoInHP = false;
+            var service = Service;
 
             try
             {
-                var response = (await Service.GetInfoPazienteAsync(request))?.Body?.GetInfoPazienteResult;
+                var response = (await service.GetInfoPazienteAsync(request))?.Body?.GetInfoPazienteResult;
                 if (response == null)
                 {
                     throw new InvalidOperationException("500 - Il servizio non ha restituito alcuna risposta");
@@ -303,9 +325,17 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    channelFactory.Abort();
+                    service.Abort();
+                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
                 }
                 throw;
+            }
+            finally
+            {
+                if (service.State == System.ServiceModel.CommunicationState.Opened)
+                {
+                    service.Close();
+                }
             }
         });
         /// <summary>
@@ -318,9 +348,10 @@ namespace valvivex.CareMap.Presentation
         public async Task PazienteDaPCP(string pcpBase64, string username, string password)
         {
             var request = new HP.PazienteDaPCPRequest() { Body = new HP.PazienteDaPCPRequestBody() { AssistitoTipoCodice = "TELEMONITORAGGIO", PCP = pcpBase64, username = username, password = password } };
+            var service = Service;
             try
             {
-                var response = (await Service.PazienteDaPCPAsync(request))?.Body?.PazienteDaPCPResult;
+                var response = (await service.PazienteDaPCPAsync(request))?.Body?.PazienteDaPCPResult;
                 if (response == null)
                 {
                     throw new InvalidOperationException("500 - Il servizio non ha restituito alcuna risposta");
@@ -335,9 +366,17 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    channelFactory.Abort();
+                    service.Abort();
+                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
                 }
                 throw;
+            }
+            finally
+            {
+                if (service.State == System.ServiceModel.CommunicationState.Opened)
+                {
+                    service.Close();
+                }
             }
         }
     }

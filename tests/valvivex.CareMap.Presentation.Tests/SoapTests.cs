@@ -42,6 +42,24 @@ namespace valvivex.CareMap.Presentation.Tests
             Assert.Equal("401 - Credenziali mancanti", e.Message);
         }
 
+        [Fact]
+        public void A_call_that_cannot_reach_the_service_leaves_the_client_usable()
+        {
+            var prefix = StandIn.FreePrefix();
+            var client = new Client(new Configuration { ["serviceUrl"] = prefix + "hes/VALVIVEXService.asmx" });
+
+            Assert.ThrowsAny<CommunicationException>(() => client.GetToken("medico", "segreta", "CC", "1.0"));
+            var listener = Services.Program.Start(prefix);
+            try
+            {
+                Assert.Matches("^[0-9a-f]{64}$", client.GetToken("medico", "segreta", "CC", "1.0"));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         [Theory]
         [InlineData(null)]
         [InlineData(" ")]

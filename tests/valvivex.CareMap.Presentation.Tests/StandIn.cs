@@ -20,10 +20,7 @@ namespace valvivex.CareMap.Presentation.Tests
 
         public StandIn()
         {
-            var socket = new TcpListener(IPAddress.Loopback, 0);
-            socket.Start();
-            Prefix = "http://127.0.0.1:" + ((IPEndPoint)socket.LocalEndpoint).Port + "/";
-            socket.Stop();
+            Prefix = FreePrefix();
             listener = Services.Program.Start(Prefix);
 
             Directory.CreateDirectory(folder);
@@ -34,6 +31,16 @@ namespace valvivex.CareMap.Presentation.Tests
         }
 
         public string Prefix { get; }
+
+        /// <summary>A 127.0.0.1 prefix on a port nothing listens on.</summary>
+        public static string FreePrefix()
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            var prefix = "http://127.0.0.1:" + ((IPEndPoint)socket.LocalEndpoint).Port + "/";
+            socket.Stop();
+            return prefix;
+        }
 
         public Configuration Configuration(string serviceUrl = "hes/VALVIVEXService.asmx")
         {
