@@ -21,7 +21,8 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
 
         public static void SetCollapsedElement(UIElement uiElement, UIElement value)
         {
-            uiElement.Visibility = Visibility.Collapsed;
+            if (value != null)
+                value.Visibility = Visibility.Collapsed;
             uiElement.SetValue(CollapsedElementProperty, value);
         }
 
@@ -40,7 +41,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
             {
                 // Handlers are attached only on a change from null. Swapping in another element
                 // keeps the existing handlers, which read the current value on each event, and
-                // leaves the new element's visibility untouched.
+                // leaves the new element's visibility to the setter.
                 if (e.OldValue == null)
                 {
                     ((UIElement)e.NewValue).Visibility = Visibility.Collapsed;

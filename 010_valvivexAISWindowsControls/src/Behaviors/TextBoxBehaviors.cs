@@ -308,7 +308,8 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
             if (bIsPasteOperation)
             {
                 TextBox textbox = (TextBox)sender;
-                textbox.Text = GetDigits(textbox.Text);
+                // Digits and the decimal point stay. Example: "12.50 EUR" becomes "12.50".
+                textbox.Text = Regex.Replace(textbox.Text, "[^0-9.]", "");
                 bIsPasteOperation = false;
             }
         }

@@ -20,7 +20,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
         }
 
         /// <summary>
-        /// Only a true value attaches the handler.
+        /// A true value attaches the handler and false detaches it.
         /// </summary>
         private static void OnSourceUpdateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -33,6 +33,10 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
 
                 txbox.PreviewMouseDown += MouseDownEvent;
 
+            }
+            else
+            {
+                txbox.PreviewMouseDown -= MouseDownEvent;
             }
         }
 

@@ -32,7 +32,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
         }
 
         [AttachedPropertyBrowsableForType(typeof(WebBrowser))]
-        public static void SetByteArray(DependencyObject dependencyObject, string value)
+        public static void SetByteArray(DependencyObject dependencyObject, byte[] value)
         {
             dependencyObject.SetValue(NavigateToPDFroperty, value);
         }
@@ -67,10 +67,10 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
                 // If the window holds several browsers, only the first one found is blanked and
                 // has its file deleted.
                 WebBrowser target = win.FindVisualChildren<WebBrowser>().FirstOrDefault();
-                // A null Source gives a null path. File.Delete then throws, and the exception is
-                // caught and logged below.
-                string sourceTarget = target.Source?.LocalPath;
-                target.Navigate("about:blank");
+                // No browser or a null Source gives a null path. File.Delete then throws, and the
+                // exception is caught and logged below.
+                string sourceTarget = target?.Source?.LocalPath;
+                target?.Navigate("about:blank");
                 // Unsubscribing means a later deactivation does not repeat the cleanup.
                 win.Deactivated -= Window_Deactivated;
 
