@@ -203,6 +203,27 @@ namespace valvivex.CareMap.Presentation
                 return channelFactory.CreateChannel();
             }
         }
+
+        /// <summary>
+        /// Aborting a channel may take the factory's transport with it (Mono does), so the factory
+        /// is built again for the calls that follow.
+        /// </summary>
+        private void Abort(HP.VALVIVEXServiceSoapChannel service)
+        {
+            service.Abort();
+            channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
+        }
+
+        /// <summary>
+        /// An aborted channel is already closed.
+        /// </summary>
+        private static void Close(HP.VALVIVEXServiceSoapChannel service)
+        {
+            if (service.State == System.ServiceModel.CommunicationState.Opened)
+            {
+                service.Close();
+            }
+        }
         /// <summary>
         /// Effettua la chiamata al servizio relativo per la creazione di un Token
         /// </summary>
@@ -230,20 +251,13 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    // Aborting a channel may take the factory's transport with it (Mono does), so
-                    // the factory is built again for the calls that follow.
-                    service.Abort();
-                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
+                    Abort(service);
                 }
                 throw;
             }
             finally
             {
-                // An aborted channel is already closed.
-                if (service.State == System.ServiceModel.CommunicationState.Opened)
-                {
-                    service.Close();
-                }
+                Close(service);
             }
         }
 
@@ -268,17 +282,13 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    service.Abort();
-                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
+                    Abort(service);
                 }
                 throw;
             }
             finally
             {
-                if (service.State == System.ServiceModel.CommunicationState.Opened)
-                {
-                    service.Close();
-                }
+                Close(service);
             }
         }
 
@@ -325,17 +335,13 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    service.Abort();
-                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
+                    Abort(service);
                 }
                 throw;
             }
             finally
             {
-                if (service.State == System.ServiceModel.CommunicationState.Opened)
-                {
-                    service.Close();
-                }
+                Close(service);
             }
         });
         /// <summary>
@@ -366,17 +372,13 @@ namespace valvivex.CareMap.Presentation
             {
                 if (ex is TimeoutException || ex is System.ServiceModel.CommunicationException || ex is System.ServiceModel.FaultException)
                 {
-                    service.Abort();
-                    channelFactory = new System.ServiceModel.ChannelFactory<HP.VALVIVEXServiceSoapChannel>(channelFactory.Endpoint.Binding, channelFactory.Endpoint.Address);
+                    Abort(service);
                 }
                 throw;
             }
             finally
             {
-                if (service.State == System.ServiceModel.CommunicationState.Opened)
-                {
-                    service.Close();
-                }
+                Close(service);
             }
         }
     }
