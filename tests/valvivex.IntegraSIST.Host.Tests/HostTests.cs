@@ -84,7 +84,15 @@ namespace valvivex.IntegraSIST.Host.Tests
             r.Thread = new Thread(() =>
             {
                 r.Host = new Host(endpoint);
-                r.Host.Load += (s, e) => loaded.Set();
+                // Right after Load, Mono's Host.Invoke may run a call on the caller's thread; once
+                // the form's thread is idle it runs there. The host counts as loaded at that point.
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    loaded.Set();
+                };
+                r.Host.Load += (s, e) => Application.Idle += idle;
                 Application.Run(r.Host);
             });
             r.Thread.SetApartmentState(ApartmentState.STA);
