@@ -1,5 +1,5 @@
 // Stand-in for DFDDB_core, the vendor's data layer of the DFD/FPF archive, which cannot be had. Written from the calls
-// in 005_valvivexIntegraDALDFD; data lives in SQLite (Mono.Data.Sqlite), schema in schema.sql.
+// in valvivex.Integra.DAL.DFD; data lives in SQLite (Mono.Data.Sqlite), schema in schema.sql.
 using System;
 using System.Data;
 using System.Globalization;

@@ -1,5 +1,5 @@
 -- Stand-in for DFDDB_core, the vendor's data layer of the DFD/FPF archive, which cannot be had. Written from the calls
--- in 005_valvivexIntegraDALDFD; data lives in SQLite (Mono.Data.Sqlite). The tables and columns the callers use.
+-- in valvivex.Integra.DAL.DFD; data lives in SQLite (Mono.Data.Sqlite). The tables and columns the callers use.
 CREATE TABLE fpf_titolare (titolare_archivio TEXT);
 
 CREATE TABLE fpf_utenti (rowguid UNIQUEIDENTIFIER PRIMARY KEY, utente TEXT, abilitato TEXT, codice_fiscale TEXT,
