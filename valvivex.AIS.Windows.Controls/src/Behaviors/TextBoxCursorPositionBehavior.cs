@@ -7,7 +7,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
     public class TextBoxCursorPositionBehavior
     {
         public static readonly DependencyProperty TrackCaretProperty =
-            DependencyProperty.RegisterAttached("TrackCaret", typeof(bool), typeof(TextBoxCursorPositionBehavior), new PropertyMetadata(false, OnSourceUpdateChanged));
+            DependencyProperty.RegisterAttached("TrackCaret", typeof(bool), typeof(TextBoxCursorPositionBehavior), new PropertyMetadata(false, OnTrackCaretChanged));
 
         public static bool GetTrackCaret(DependencyObject obj)
         {
@@ -22,7 +22,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
         /// <summary>
         /// A true value attaches the handler and false detaches it.
         /// </summary>
-        private static void OnSourceUpdateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnTrackCaretChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (!(d is TextBox txbox))
                 return;
