@@ -106,7 +106,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
                     // runs the command once the pasted text is in the box.
                     DataObject.AddPastingHandler(element, OnPaste);
 
-                    element.TextChanged += new TextChangedEventHandler(TestoMessaggio_TextChanged);
+                    element.TextChanged += new TextChangedEventHandler(OnPasteTextChanged);
 
                 }
                 else
@@ -115,7 +115,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
 
                     // A new delegate instance still removes the handler, because delegates compare
                     // equal by target and method.
-                    element.TextChanged -= new TextChangedEventHandler(TestoMessaggio_TextChanged);
+                    element.TextChanged -= new TextChangedEventHandler(OnPasteTextChanged);
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace valvivex.AIS.Windows.Controls.Behaviors
             bIsPasteOperation = true;
         }
 
-        private static void TestoMessaggio_TextChanged(
+        private static void OnPasteTextChanged(
             object sender,
             TextChangedEventArgs e)
         {
