@@ -122,14 +122,14 @@ namespace valvivex.IntegraSIST.Host
             this.InizializedServiceHost();
 
             //Registrazione subscriber per messaggi notifiche
-            Action<NotifyMessage> notifyRegister = new Action<NotifyMessage>((NotifyMessage d) =>
+            Action<NotifyMessage> notifyRegister = new Action<NotifyMessage>((NotifyMessage message) =>
             {
                 try
                 {
                     // Notifications can arrive on any thread, so balloons are marshalled to the
                     // form's thread. Failures are logged, so they never reach the broker.
-                    if (this.InvokeRequired) this.Invoke(new Action<NotifyMessage>(delegate (NotifyMessage state) { this.BalloonMessage(state); }), d);
-                    else this.BalloonMessage(d);
+                    if (this.InvokeRequired) this.Invoke(new Action<NotifyMessage>(delegate (NotifyMessage state) { this.BalloonMessage(state); }), message);
+                    else this.BalloonMessage(message);
                 }
                 catch (Exception ex)
                 {
@@ -141,12 +141,12 @@ namespace valvivex.IntegraSIST.Host
 
         private bool CanExecuteScheduledAction()
         {
-            var r = true;
+            var canExecute = true;
             // Only the MdR host holds the scheduler back. The process count includes this copy, so
             // a length above one means another copy with the same product name is running.
             if (this.MdrHost && System.Diagnostics.Process.GetProcessesByName(System.Windows.Forms.Application.ProductName).Length > 1)
-            { r = false;}
-            return r;
+            { canExecute = false;}
+            return canExecute;
         }
 
         private void chiudiToolStripMenuItem_Click(object sender, EventArgs e)
