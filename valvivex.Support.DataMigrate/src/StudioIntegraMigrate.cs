@@ -147,12 +147,12 @@ namespace valvivex.Support.DataMigrate
             string fields = "";
             string values = "";
 
-            DbCommand cmdCmpact;
+            DbCommand cmdInsert;
             bool server = _destMigrate.GetType() == typeof(ServerMigrate);
             if (server)
-            { cmdCmpact = new SqlCommand(); }
+            { cmdInsert = new SqlCommand(); }
             else
-            { cmdCmpact = new SqlCeCommand(); }
+            { cmdInsert = new SqlCeCommand(); }
 
             foreach (DataColumn dc in drSource.Table.Columns)
             {
@@ -165,17 +165,17 @@ namespace valvivex.Support.DataMigrate
                 values += "@" + dc.Caption;
                 if (server)
                 {
-                    ((SqlCommand)cmdCmpact).Parameters.AddWithValue("@" + dc.Caption, drSource[dc.ColumnName]);
+                    ((SqlCommand)cmdInsert).Parameters.AddWithValue("@" + dc.Caption, drSource[dc.ColumnName]);
                 }
                 else
                 {
-                    ((SqlCeCommand)cmdCmpact).Parameters.AddWithValue("@" + dc.Caption, drSource[dc.ColumnName]);
+                    ((SqlCeCommand)cmdInsert).Parameters.AddWithValue("@" + dc.Caption, drSource[dc.ColumnName]);
                 }
             }
-            cmdCmpact.CommandText = String.Format("INSERT INTO {0} ({1}) VALUES ({2})", tableName, fields, values);
+            cmdInsert.CommandText = String.Format("INSERT INTO {0} ({1}) VALUES ({2})", tableName, fields, values);
             try
             {
-                _destMigrate.ExecuteCmd(cmdCmpact);
+                _destMigrate.ExecuteCmd(cmdInsert);
             }
             catch { }
         }
