@@ -113,8 +113,7 @@ namespace valvivex.Addons.Certificates
             // The cache holds a lazy query, so every enumeration scans all the assemblies again.
             return ImplementationMap[interfaceType] = FilterAssemblies(x =>
             {
-                var interafces = x.GetInterfaces();
-                return interafces.Contains(interfaceType);
+                return x.GetInterfaces().Contains(interfaceType);
             }).Where(x => !x.IsInterface);
         }
 
