@@ -30,8 +30,7 @@ namespace valvivex.Addons.Certificates
         {
             // This constructor throws on bad data or a wrong password. AddCertificate catches
             // nothing, so errors reach the caller.
-            var cer2 = new X509Certificate2(certificate, password);
-            LocalStore.AddCertificate(StoreName.My, StoreLocation.CurrentUser, cer2);
+            LocalStore.AddCertificate(StoreName.My, StoreLocation.CurrentUser, new X509Certificate2(certificate, password));
         }
 
         /// <summary>
