@@ -79,17 +79,15 @@ namespace valvivex.Addons.Certificates
         {
             var listCertAuthority = new List<CertificationAuthority>();
             var assembly = typeof(Storage).Assembly;
-            var libName = organization.ToString();
 
             foreach (var certAuthority in GetAuthorityCatalog(organization))
             {
                 // The folder uses the organization argument even when the catalogue fell back.
                 // Fallback entries must therefore also exist under this organization's folder.
-                var resourceName = $"{assembly.GetName().Name}.Storage.{libName}.CertificationAuthority.{certAuthority?.Name}";
+                var resourceName = $"{assembly.GetName().Name}.Storage.{organization}.CertificationAuthority.{certAuthority?.Name}";
                 // No password is passed, so authority files must be unprotected. A missing file
                 // throws CertificatoNonTrovatoException.
-                var certificato = _certificateManager.GetCertificate(resourceName);
-                certAuthority.Certificate = certificato;
+                certAuthority.Certificate = _certificateManager.GetCertificate(resourceName);
 
                 listCertAuthority.Add(certAuthority);
             }
