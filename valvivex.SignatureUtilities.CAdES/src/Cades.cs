@@ -166,9 +166,9 @@ namespace valvivex.SignatureUtilities.CAdES
                 isValid = VerifySigner(certificates, signer);
 
                 // check the counter signatures of each signer
-                foreach (SignerInformation parallelSigners in signer.GetCounterSignatures().GetSigners())
+                foreach (SignerInformation counterSigner in signer.GetCounterSignatures().GetSigners())
                 {
-                    isValid = isValid && VerifySigner(certificates, parallelSigners);
+                    isValid = isValid && VerifySigner(certificates, counterSigner);
 
                     if (!isValid)
                         break;
