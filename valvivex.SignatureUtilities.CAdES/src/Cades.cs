@@ -243,26 +243,26 @@ namespace valvivex.SignatureUtilities.CAdES
             return isValid;
         }
 
-        private static byte[] CreateDigest(byte[] certEncoded, string digestAlg)
+        private static byte[] CreateDigest(byte[] data, string digestAlg)
         {
             var digest = CryptoUtils.GenerateDigest(digestAlg);
 
             digest.Reset();
 
-            digest.BlockUpdate(certEncoded, 0, certEncoded.Length);
+            digest.BlockUpdate(data, 0, data.Length);
 
-            var hashedCert = new byte[digest.GetDigestSize()];
+            var hash = new byte[digest.GetDigestSize()];
 
-            digest.DoFinal(hashedCert, 0);
+            digest.DoFinal(hash, 0);
 
-            return hashedCert;
+            return hash;
         }
 
-        private byte[] CryptHash(byte[] hash, string encryptionOID, string digestOID)
+        private byte[] CryptHash(byte[] data, string encryptionOID, string digestOID)
         {
             var digestAlg = CryptoUtils.GetDigestName(digestOID);
 
-            var certHash = CreateDigest(hash, digestAlg);
+            var hash = CreateDigest(data, digestAlg);
 
             using (RSA rsa = _certificate.GetRSAPrivateKey())
             {
@@ -271,7 +271,7 @@ namespace valvivex.SignatureUtilities.CAdES
 
                 var hashAlgorithm = GetHashAlgorithmName(digestAlg);
 
-                return rsa.SignHash(certHash, hashAlgorithm, RSASignaturePadding.Pkcs1);
+                return rsa.SignHash(hash, hashAlgorithm, RSASignaturePadding.Pkcs1);
             }
         }
 
