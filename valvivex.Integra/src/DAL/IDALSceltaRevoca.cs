@@ -14,6 +14,6 @@ namespace valvivex.Integra.DAL
         bool ExistsSceltaRevocaPaziente(string codePaziente, DateTime dataScelta, TipoArchivioClinico ta = TipoArchivioClinico.PatientSummary);
         SceltaRevoca GetSceltaRevocaPaziente(string codePaziente, DateTime dataScelta, TipoArchivioClinico ta = TipoArchivioClinico.PatientSummary);
         IList<SceltaRevoca> GetScelteRevochePaziente(string codePaziente, TipoArchivioClinico ta = TipoArchivioClinico.PatientSummary);
-        void VerificaIscrizioni(Medico medico, ref Dictionary<Paziente, AzioneAllineamentoScelta> esenzioni, TipoArchivioClinico ta = TipoArchivioClinico.PatientSummary);
+        void VerificaIscrizioni(Medico medico, ref Dictionary<Paziente, AzioneAllineamentoScelta> pazienti, TipoArchivioClinico ta = TipoArchivioClinico.PatientSummary);
     }
 }
