@@ -122,13 +122,13 @@ namespace valvivex.CareMap.Presentation
                         Signature = signature
                     };
 
-                    var request2 = JsonConvert.SerializeObject(request, new JsonSerializerSettings()
+                    var body = JsonConvert.SerializeObject(request, new JsonSerializerSettings()
                     {
                         ContractResolver = new DefaultContractResolver { NamingStrategy = new CamelCaseNamingStrategy() },
                         Formatting = Formatting.Indented
                     });
 
-                    var content = new StringContent(request2, Encoding.UTF8, "application/json");
+                    var content = new StringContent(body, Encoding.UTF8, "application/json");
 
                     // The token is read from the parsed response; an error response throws inside
                     // ParseResponseAsync and is wrapped below.
