@@ -66,11 +66,11 @@ namespace valvivex.CareMap.Presentation.Exceptions
             Exception exception = null;
             try
             {
-                var requestJson = await response?.Content?.ReadAsStringAsync();
-                if (!string.IsNullOrEmpty(requestJson))
+                var responseJson = await response?.Content?.ReadAsStringAsync();
+                if (!string.IsNullOrEmpty(responseJson))
                 {
                     // A non-empty response body replaces that text entirely.
-                    errorMessage = requestJson;
+                    errorMessage = responseJson;
                 }
             }
             catch (Exception e)
