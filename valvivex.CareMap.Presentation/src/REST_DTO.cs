@@ -175,7 +175,7 @@ namespace valvivex.CareMap.Presentation
             System.ServiceModel.BasicHttpBinding basicHttpBinding = new System.ServiceModel.BasicHttpBinding()
             {
                 MaxBufferSize = Int32.MaxValue,
-                MaxReceivedMessageSize = 2147483647
+                MaxReceivedMessageSize = Int32.MaxValue
             };
             if (serviceUrl.StartsWith("https"))
             {
