@@ -82,10 +82,9 @@ namespace valvivex.CareMap.Presentation.ViewModels
             {
                 var ext = new PackIconMaterialImageSourceExtension(icon);
                 ext.Brush = new SolidColorBrush(System.Windows.Media.Colors.White);
-                var img = ext;
                 // Value is read straight away, so the image is built right here; ProvideValue gets
                 // no service provider.
-                Icon = new Lazy<DrawingImage>(() => { return img.ProvideValue(null) as DrawingImage; }).Value;
+                Icon = new Lazy<DrawingImage>(() => { return ext.ProvideValue(null) as DrawingImage; }).Value;
             }
             catch (Exception e)
             {
