@@ -25,8 +25,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
         /// <param name="CDAdocument"></param>
         internal void ImportaReferto(XDocument CDAdocument)
         {
-            CDALaboratoryImport objImport = new CDALaboratoryImport();
-            objImport.ImportaRefertoCDA(CDAdocument);
+            new CDALaboratoryImport().ImportaRefertoCDA(CDAdocument);
         }
     }
 
@@ -83,20 +82,20 @@ namespace valvivex.Integra.DAL.DFD.DALC
                     Boolean globalFlag = false;
                     foreach (CDAItems analitaItems in analitaItemsCollection)
                     {
-                        analita appo = LeggiAnalita(analitaItems);
-                        result.Add(appo);
+                        analita analitaLetto = LeggiAnalita(analitaItems);
+                        result.Add(analitaLetto);
                         if (!globalFlag)
                         {
-                            globalFlag = valvivex.CDA.Reader.Utils.getAbnormalFlag(analitaItems, appo.oEsito) == "S";
+                            globalFlag = valvivex.CDA.Reader.Utils.getAbnormalFlag(analitaItems, analitaLetto.oEsito) == "S";
                         }
                     }
                     esame.esito = globalFlag ? "S" : ""; // esito non fuori range
                 }
                 else
                 {
-                    analita appo = LeggiAnalita(examinationDataComp);
-                    result.Add(appo);
-                    esame.esito = valvivex.CDA.Reader.Utils.getAbnormalFlag(examinationDataComp, appo.oEsito);
+                    analita analitaLetto = LeggiAnalita(examinationDataComp);
+                    result.Add(analitaLetto);
+                    esame.esito = valvivex.CDA.Reader.Utils.getAbnormalFlag(examinationDataComp, analitaLetto.oEsito);
                 }
 
                 if (result.Count > 0)
@@ -239,15 +238,15 @@ namespace valvivex.Integra.DAL.DFD.DALC
             prestazione.ReadByCodiceRegionale(CodiceRegEsame, "00", DateTime.MinValue, "", ref Utils.oGB.MyDB);
             if (prestazione.rc != "OK")
                 prestazione = new Record_tab_prestazioni();
-            Record_Esami_Esiti level_esito = new Record_Esami_Esiti();
-            level_esito.id = guid_prescrizione;
-            level_esito.branca = prestazione.branca;
-            level_esito.codice = paziente.rowguid;
-            level_esito.codice_dm96 = prestazione.codice;
-            level_esito.codice_reg = CodiceRegEsame;
-            level_esito.nome = DescrizioneEsame;
-            level_esito.pezzi = 1;
-            level_esito.tipo = "LA";
+            Record_Esami_Esiti nuovoEsito = new Record_Esami_Esiti();
+            nuovoEsito.id = guid_prescrizione;
+            nuovoEsito.branca = prestazione.branca;
+            nuovoEsito.codice = paziente.rowguid;
+            nuovoEsito.codice_dm96 = prestazione.codice;
+            nuovoEsito.codice_reg = CodiceRegEsame;
+            nuovoEsito.nome = DescrizioneEsame;
+            nuovoEsito.pezzi = 1;
+            nuovoEsito.tipo = "LA";
             esito esitoComposto = new esito();
             esitoComposto.oTipo = "E"; // se non ci sono analiti è un esito cartaceo
             DataView wDV2 = null;
@@ -266,24 +265,24 @@ namespace valvivex.Integra.DAL.DFD.DALC
             {
                 if ((Utils.oGB.MyDB.getView(ref wDV2, argomentoPerQuery, "tab_analiti") == "OK") && (wDV2.Count > 0))
                 {
-                    level_esito.analiti = new List<analita>();
+                    nuovoEsito.analiti = new List<analita>();
                     for (int i = 0; i <= wDV2.Count - 1; i++)
                     {
-                        analita anal = new analita()
+                        analita analitaDaTabella = new analita()
                         {
                             oCodice = wDV2.getStringValue(i, "codice_analita", true),
                             oNome = wDV2.getStringValue(i, "descrizione_analita", true),
                             oRiferimento = wDV2.getStringValue(i, "riferimento", true) // sinottico dei valori di riferimento
                         };
-                        level_esito.analiti.Add(anal);
+                        nuovoEsito.analiti.Add(analitaDaTabella);
                     }
                     esitoComposto.oTipo = "A"; // è un esito composto
-                    esitoComposto.oAnalita = level_esito.analiti.ToArray();
+                    esitoComposto.oAnalita = nuovoEsito.analiti.ToArray();
                 }
             }
-            level_esito.nota_esito = esitoComposto.getXml();
-            level_esito.myEsito = esitoComposto;
-            return level_esito;
+            nuovoEsito.nota_esito = esitoComposto.getXml();
+            nuovoEsito.myEsito = esitoComposto;
+            return nuovoEsito;
         }
 
     }
