@@ -38,18 +38,17 @@ namespace valvivex.Integra.DAL.DFD.DALC {
             if (dt.Rows.Count>0)
             {
                 List<string> liProblemi = new List<string>() { "V16", "V17", "V18", "V19" };
-                foreach(DataRow r1 in dt.Rows)
+                foreach(DataRow riga in dt.Rows)
                 {
-                    Guid g = r1.Field<Guid>("rowGuid");
-                    Record_Rischi r3 = new Record_Rischi();
-                    r3.ReadByGuid(g, ref Utils.oGB.MyDB);
-                    if (r3.rc == "OK" && liProblemi.Where(w=> r3.codice_icd.Contains(w)).Any())
+                    Record_Rischi rischio = new Record_Rischi();
+                    rischio.ReadByGuid(riga.Field<Guid>("rowGuid"), ref Utils.oGB.MyDB);
+                    if (rischio.rc == "OK" && liProblemi.Where(w=> rischio.codice_icd.Contains(w)).Any())
                     {
                         if (stCommento.Length > 0)
                         {
                             stCommento.AppendLine(",");
                         }
-                        stCommento.AppendLine(r3.problema);
+                        stCommento.AppendLine(rischio.problema);
                     }
                 }
             }
