@@ -1164,8 +1164,7 @@ namespace valvivex.Integra.DAL.DFD
 
         public List<CustomTypes.Appuntamento> GetAppuntamenti(DateTime startDate, DateTime endDate)
         {
-            AgendaDALC agendaDALC = new AgendaDALC();
-            return agendaDALC.GetAppuntamenti(startDate, endDate);
+            return new AgendaDALC().GetAppuntamenti(startDate, endDate);
         }
 
         public List<CustomTypes.PrestazioneExtra> GetPrestazioniExtraDaRendicontare(DateTime DataInizio, DateTime DataFine, Soggetti.Medico medico, CustomTypes.Rendicontazione rendiconta = CustomTypes.Rendicontazione.DA_RENDICONTARE)

@@ -253,8 +253,7 @@ namespace valvivex.Integra.DAL.DFD.DALC {
 
     internal RecapitiCollection GetRecapitiPaziente(string codePaziente) {
       try {
-        var paziente = GetPaziente(codePaziente);
-        return paziente?.Recapiti;
+        return GetPaziente(codePaziente)?.Recapiti;
       } catch (Exception ex) {
         DalIntegraLogger.Current.Error(ex.Message, ex);
         throw new DALException(ex, DALException.ExceptionCode.INTDALC_00046, new string[] { codePaziente });

@@ -29,8 +29,6 @@ namespace valvivex.Integra.DAL.DFD.DALC
             System.Data.IDataReader reader = null;
             try
             {
-                var parametri = new System.Collections.Generic.List<System.Data.IDbDataParameter>();
-
                 var output = new System.Data.DataTable();
 
                 if ((Utils.oGB.MyDB.GetDataTable(ref output, string.Format("SELECT capacita_motoria_codice FROM fpf_anamnesi WHERE rowguid = '{0}'", extGuidPaziente)) == "OK") && output.Rows.Count > 0)
