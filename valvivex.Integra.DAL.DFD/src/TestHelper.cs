@@ -18,18 +18,18 @@ namespace valvivex.Integra.DAL.DFD
         {
             Record_Assistito_Anagrafica pRecord = new Record_Assistito_Anagrafica();
 
-            pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica));;
+            pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica));
 
             pRecord.ReadByGuid(pRecord.id_assistito, ref Utils.oGB.MyDB);
 
             if (pRecord.rc == "NF")
             {
-                pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica)); ;
+                pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica));
                 pRecord.Insert(ref Utils.oGB.MyDB);
             }
             else
             {
-                pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica)); ;
+                pRecord = (Record_Assistito_Anagrafica)pRecord.LoadFromMemoryString(paziente, typeof(Record_Assistito_Anagrafica));
                 pRecord.Update(ref Utils.oGB.MyDB);
             }
 
