@@ -209,10 +209,10 @@ namespace valvivex.Integra.DAL.DFD.DALC
                                 var p = pazienti.FirstOrDefault(k => k.Key.CodiceFiscale == codicePaziente);
 
                                 /* verifica dell'allineamento della scelta/revoca */
-                                DateTime? _data_seg = Helper.dfdDateTimeToIntegra(anagrafica.iscrizione_data);
+                                DateTime? _data_scelta = Helper.dfdDateTimeToIntegra(anagrafica.iscrizione_data);
                                 DateTime? _data_rev = Helper.dfdDateTimeToIntegra(anagrafica.revoca_data);
 
-                                if (p.Key.DatiSceltaRevoca.DataScelta == _data_seg && p.Key.DatiSceltaRevoca.DataRevoca == _data_rev)
+                                if (p.Key.DatiSceltaRevoca.DataScelta == _data_scelta && p.Key.DatiSceltaRevoca.DataRevoca == _data_rev)
                                     pazienti[p.Key] = AzioneAllineamentoScelta.Id;
                                 else
                                     pazienti[p.Key] = AzioneAllineamentoScelta.Update;
