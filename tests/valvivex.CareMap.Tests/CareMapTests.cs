@@ -18,19 +18,19 @@ using Xunit;
 namespace valvivex.CareMap.Tests
 {
     [Collection("CareMap")]
-    public class CareMapJobsTests
+    public class CareMapTests
     {
         private const string Cf = "RSSMRA80A01H501U";
         private const string Siss = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GCI.verificaConsenso><cf>" + Cf + "</cf>{0}</GCI.verificaConsenso></s:Body></s:Envelope>";
         private readonly CareMapFixture fixture;
 
-        public CareMapJobsTests(CareMapFixture fixture)
+        public CareMapTests(CareMapFixture fixture)
         {
             this.fixture = fixture;
         }
 
         [Fact]
-        public void J1_start_prints_prefixes_and_logs_a_failed_start_exits_with_1()
+        public void Start_prints_prefixes_and_logs_a_failed_start_exits_with_1()
         {
             Assert.Equal($"Listening on http://127.0.0.1:{CareMapFixture.Live}/", fixture.ListeningLine);
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(fixture.Dir, "VALVIVEX", "valvivex.CareMap", "logs")));
@@ -42,7 +42,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public void J2_local_ca_and_tls_certificate_are_in_the_machine_stores_once()
+        public void Local_ca_and_tls_certificate_are_in_the_machine_stores_once()
         {
             var certificates = CareMapFixture.CareMapMachineCertificates();
             Assert.Single(certificates, c => c.Subject == "CN=VALVIVEX-CAREMAP");
@@ -50,7 +50,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J3_version_check()
+        public async Task Version_check()
         {
             var answer = await fixture.Send(CareMapFixture.Live, "", "VersionCheck");
             Assert.Equal("0", answer.Response.ReasonPhrase);
@@ -58,7 +58,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J4_cors_preflight()
+        public async Task Cors_preflight()
         {
             var answer = await fixture.Send(CareMapFixture.Live, "", null, "OPTIONS");
             Assert.Equal(200, (int)answer.Response.StatusCode);
@@ -70,7 +70,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J5_cades_signature_of_a_document()
+        public async Task Cades_signature_of_a_document()
         {
             var document = Encoding.UTF8.GetBytes("referto");
             var answer = await fixture.Send(CareMapFixture.Live, "?operatorId=" + Cf,
@@ -91,7 +91,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J6_sist_relay_with_saml_and_auth_certificate()
+        public async Task Sist_relay_with_saml_and_auth_certificate()
         {
             var answer = await fixture.Send(CareMapFixture.Development, $"?region=16&siglaAsl=ba&operatorId={Cf}&requestId=601",
                 "<addDocument xmlns=\"urn:test\"><doc>abc</doc></addDocument>", "POST", "saml", "true", "CodiceFiscaleMedico", Cf, "Ruolo", "MMG");
@@ -107,7 +107,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J7_siss_relay()
+        public async Task Siss_relay()
         {
             var answer = await fixture.Send(CareMapFixture.Live, "?region=03&requestId=701", string.Format(Siss, ""));
             Assert.Equal("701", answer.RequestId);
@@ -120,7 +120,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J8_demand_downloaded_from_the_portal()
+        public async Task Demand_downloaded_from_the_portal()
         {
             await fixture.StoreDemand("801", string.Format(Siss, "<nota>è</nota>"));
             var answer = await fixture.Send(CareMapFixture.Live, "?isDownload=1&requestId=801&region=03", null, "GET");
@@ -131,7 +131,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J9_region_answers_are_posted_back_to_the_portal()
+        public async Task Region_answers_are_posted_back_to_the_portal()
         {
             var answer = await fixture.Send(CareMapFixture.Live, "?region=03&requestId=901", string.Format(Siss, ""));
             Assert.Equal(new[] { answer.XmlData }, await fixture.Answers("901"));
@@ -168,7 +168,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J1_stop_ends_the_listener_while_no_request_arrives()
+        public async Task Stop_ends_the_listener_while_no_request_arrives()
         {
             const int port = 16569;
             var listener = new CareMapHttpListener();
@@ -180,7 +180,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public async Task J10_the_chosen_certificate_is_remembered_until_reset()
+        public async Task The_chosen_certificate_is_remembered_until_reset()
         {
             const string cf = "BNCLRD75B02F205Y";
             const string query = "?region=16&siglaAsl=le&operatorId=" + cf;
@@ -198,7 +198,7 @@ namespace valvivex.CareMap.Tests
         }
 
         [Fact]
-        public void J6_saml_assertions_have_unqualified_attributes_and_true_instants_west_of_utc()
+        public void Saml_assertions_have_unqualified_attributes_and_true_instants_west_of_utc()
         {
             var tz = Environment.GetEnvironmentVariable("TZ");
             Environment.SetEnvironmentVariable("TZ", "America/St_Johns");
@@ -256,7 +256,7 @@ namespace valvivex.CareMap.Tests
         [InlineData("16", "ba", "addDocument", "https://pdd-virtasl.rmmg.rsr.rupar.puglia.it:8181/aslba/IDocumentService", "http://www.sist.puglia.it/Schemas/PDD_SIST/SCATEL/FSE/addDocument")]
         [InlineData(null, "ba", "getRuoliStruttureOperatore", "https://pdd-virtasl.rmmg.rsr.rupar.puglia.it:8181/aslba/AAAService", "urn:sist:pddsasl:bindings:1.0:AAAPortType#getRuoliStruttureOperatore")]
         [InlineData("16", "BA", "addDocument", null, null)]
-        public void J11_registry_lookup_per_region(string region, string asl, string operation, string endpoint, string action)
+        public void Registry_lookup_per_region(string region, string asl, string operation, string endpoint, string action)
         {
             var registry = new ServiceRegistry(region);
             Assert.Equal(endpoint != null, registry.Exist(asl, operation));
