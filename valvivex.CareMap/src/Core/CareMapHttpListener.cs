@@ -18,7 +18,7 @@ namespace valvivex.CareMap.Core
 
         public Action<Exception> OnError { get; set; }
 
-        public void Start(params string[] listeners)
+        public void Start(params string[] prefixes)
         {
             if (!HttpListener.IsSupported)
             {
@@ -26,10 +26,10 @@ namespace valvivex.CareMap.Core
             }
 
             // verifica la presenza del certificato
-            Helpers.VerifyAndSetCertificates(listeners);
+            Helpers.VerifyAndSetCertificates(prefixes);
 
             var listener = new HttpListener();
-            foreach (string uri in listeners)
+            foreach (string uri in prefixes)
             {
                 listener.Prefixes.Add(uri);
             }

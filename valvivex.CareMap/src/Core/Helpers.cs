@@ -33,7 +33,7 @@ namespace valvivex.CareMap.Core
 			}
 		}
 
-		public static void VerifyAndSetCertificates(string[] listeners)
+		public static void VerifyAndSetCertificates(string[] prefixes)
 		{
 			string cnCertificate = "CN=127.0.0.1";
 			string cnCa = "CN=VALVIVEX-CAREMAP";
@@ -78,12 +78,12 @@ namespace valvivex.CareMap.Core
 
 				Log.Current.Information("Inizio registrazione certificato sugli indirizzi e porte specificate.");
 				var appId = DependencyService.Get<IConfiguration>().GetApplicationId();
-				foreach (var listener in listeners)
+				foreach (var prefix in prefixes)
 				{
-					if (string.IsNullOrEmpty(listener))
+					if (string.IsNullOrEmpty(prefix))
 						continue;
 
-					var uriIn = new Uri(listener.Replace("+", "localhost"));
+					var uriIn = new Uri(prefix.Replace("+", "localhost"));
 
 					if (uriIn.Scheme == Uri.UriSchemeHttps)
 					{
