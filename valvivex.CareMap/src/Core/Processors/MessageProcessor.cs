@@ -21,7 +21,7 @@ namespace valvivex.CareMap.Core.Processors
 			var retrieveProcessor = DependencyService.Get<IRetrieveMessageProcessor>();
 			if (retrieveProcessor != null)
 			{
-				messageProcessors.Add((IMessageProcessor) retrieveProcessor);
+				messageProcessors.Add(retrieveProcessor);
 			}
 
 			messageProcessors.AddRange(new List<IMessageProcessor>

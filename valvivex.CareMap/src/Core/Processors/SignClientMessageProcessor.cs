@@ -96,8 +96,8 @@ namespace valvivex.CareMap.Core.Processors
     {
       byte[] docToSign = System.Convert.FromBase64String(docToSignBase64);
 
-      var signer = ((ICades<ICadesSigner>)Cades.Sign()
-              .Document(docToSign))
+      var signer = Cades.Sign()
+              .Document(docToSign)
               .WithCertificate(certSubject)
               .WithAttributes();
 
