@@ -51,14 +51,14 @@ namespace valvivex.CareMap.Core.Processors
 				Log.Current.Debug(body, requestMessage);
 				string serviceIdentifier = MessageUtility.GetServiceIdentifier(body);
 				Tuple<string, string> endPoint = serviceRegistry.Resolve(queryStringArgs["siglaAsl"], serviceIdentifier);
-				string text = await ClientFactory.Current.CreateClient(certificate).PostAsync(endPoint.Item1, endPoint.Item2, body, headers);
+				string responseBody = await ClientFactory.Current.CreateClient(certificate).PostAsync(endPoint.Item1, endPoint.Item2, body, headers);
 				CareMQ.Current.Enqueue(new QueueElement
 				{
-					XmlResponse = text,
+					XmlResponse = responseBody,
 					RequestID = queryStringArgs["requestId"]
 				});
-				ResponseMessage result = ResponseMessage.OK(text);
-				Log.Current.Debug(text, result);
+				ResponseMessage result = ResponseMessage.OK(responseBody);
+				Log.Current.Debug(responseBody, result);
 				CertificateStorageBase.Create<IAuthCertificateStorage>(queryStringArgs["operatorId"]).SaveSubjectName(certificate);
 				return result;
 			}
@@ -67,15 +67,15 @@ namespace valvivex.CareMap.Core.Processors
 				Log.Current.Error(ex, ex.Message);
 				return ResponseMessage.Error(ex.Message, ex.Code);
 			}
-			catch (HttpResponseException ex2)
+			catch (HttpResponseException ex)
 			{
-				Log.Current.Error(ex2, ex2.Message);
-				return ResponseMessage.OK(ex2.ResponseMessage);
+				Log.Current.Error(ex, ex.Message);
+				return ResponseMessage.OK(ex.ResponseMessage);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				Log.Current.Error(ex3, ex3.Message);
-				return ResponseMessage.Error(ex3.Message, CodeException.SERVICE_CALL_EXCEPTION);
+				Log.Current.Error(ex, ex.Message);
+				return ResponseMessage.Error(ex.Message, CodeException.SERVICE_CALL_EXCEPTION);
 			}
 		}
 	}
