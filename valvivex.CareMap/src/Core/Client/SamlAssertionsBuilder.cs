@@ -249,7 +249,6 @@ namespace valvivex.CareMap.Core.Client
 
         private string AppIdDigest(String nonce, DateTime time, string codiceApp)
         {
-            String adigest;
             string appId = nonce + time.ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(time) + codiceApp;
             byte[] encoded = Encoding.ASCII.GetBytes(appId);
             byte[] digest;
@@ -258,8 +257,7 @@ namespace valvivex.CareMap.Core.Client
                 digest = sha1.ComputeHash(encoded);
             }
             // Codifico base64
-            adigest = Convert.ToBase64String(digest);
-            return adigest;
+            return Convert.ToBase64String(digest);
         }
 
         private string TimeZoneUTC(DateTime time)

@@ -22,8 +22,6 @@ namespace valvivex.CareMap.Core.Processors
       if (string.IsNullOrWhiteSpace(requestMessage.Body))
         return false;
 
-      var querystringArgs = requestMessage.QuerystringArgs;
-
       return await Task.Run(() =>
       requestMessage.QuerystringArgs[QueryStringName.REGION] == "03" && serviceRegistry.Exist(requestMessage.QuerystringArgs[QueryStringName.SIGLA_ASL], MessageUtility.GetServiceIdentifierFromSoapBody(requestMessage.Body)));
     }
@@ -34,7 +32,6 @@ namespace valvivex.CareMap.Core.Processors
       try
       {
         var querystringArgs = requestMessage.QuerystringArgs;
-        var headers = requestMessage.Headers;
         var soapMessage = requestMessage.Body;
 
         Log.Current.Debug(soapMessage, requestMessage);

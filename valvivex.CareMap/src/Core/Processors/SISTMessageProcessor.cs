@@ -26,12 +26,11 @@ namespace valvivex.CareMap.Core.Processors
 					return false;
 				}
 
-				bool result = await Task.Run(
+				return await Task.Run(
 					delegate
 					{
 						return requestMessage.QuerystringArgs["region"] == "16" && serviceRegistry.Exist(requestMessage.QuerystringArgs["siglaAsl"], MessageUtility.GetServiceIdentifier(requestMessage.Body));
 					});
-				return result;
 			}
 			catch (Exception x)
 			{

@@ -35,7 +35,7 @@ namespace valvivex.CareMap.Core.Processors
     {
       try
       {
-        ResponseMessage responseMessage = await Task.Run(() =>
+        return await Task.Run(() =>
         {
           var querystringArgs = requestMessage.QuerystringArgs;
 
@@ -51,31 +51,21 @@ namespace valvivex.CareMap.Core.Processors
 
 			 return ResponseMessage.OK("<signDocumentResponse><document>"+ resultSigned + "</document></signDocumentResponse>");
 		  });
-
-        
-
-        return responseMessage;
       }
       catch (CareMapException ex)
       {
         Log.Current.Error(ex, ex.Message);
-        var responseMessage = ResponseMessage.Error(ex.Message, ex.Code);
-
-        return responseMessage;
+        return ResponseMessage.Error(ex.Message, ex.Code);
       }
       catch (HttpResponseException ex)
       {
         Log.Current.Error(ex, ex.Message);
-        var responseMessage = ResponseMessage.OK(ex.ResponseMessage);
-
-        return responseMessage;
+        return ResponseMessage.OK(ex.ResponseMessage);
       }
       catch (Exception ex)
       {
         Log.Current.Error(ex, ex.Message);
-        var responseMessage = ResponseMessage.Error(ex.Message, CodeException.SERVICE_CALL_EXCEPTION);
-
-        return responseMessage;
+        return ResponseMessage.Error(ex.Message, CodeException.SERVICE_CALL_EXCEPTION);
       }
     }
 

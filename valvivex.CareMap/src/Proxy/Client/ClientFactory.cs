@@ -41,8 +41,7 @@ namespace valvivex.CareMap.Proxy.Client
         /// </summary>
         public IClient CreateClient(X509Certificate2 certificate = null)
         {
-            IClient client = new SoapClient(certificate);
-            return client;
+            return new SoapClient(certificate);
         }
     }
 }

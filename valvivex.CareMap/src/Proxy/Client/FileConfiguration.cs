@@ -74,8 +74,7 @@ namespace valvivex.CareMap.Proxy.Client
         {
             try
             {
-                string temp = subjectName;
-                byte[] structrtoB64 = System.Text.Encoding.UTF8.GetBytes(temp);
+                byte[] structrtoB64 = System.Text.Encoding.UTF8.GetBytes(subjectName);
                 // Verifico l'esistenza della directory di salvataggio, nel caso non ci sia la creo
                 if (!Directory.Exists(Path))
                 {
