@@ -54,8 +54,8 @@ namespace valvivex.CareMap.Proxy.Client
                     {
                         // Only the first line is decoded. A line left blank by ResetCertificate
                         // decodes to an empty string.
-                        byte[] dbtyes = Convert.FromBase64String(subjectName);
-                        subjectName = Encoding.UTF8.GetString(dbtyes);
+                        byte[] subjectBytes = Convert.FromBase64String(subjectName);
+                        subjectName = Encoding.UTF8.GetString(subjectBytes);
                     }
                 }
             }
@@ -74,17 +74,17 @@ namespace valvivex.CareMap.Proxy.Client
         {
             try
             {
-                byte[] structrtoB64 = System.Text.Encoding.UTF8.GetBytes(subjectName);
+                byte[] subjectBytes = System.Text.Encoding.UTF8.GetBytes(subjectName);
                 // Verifico l'esistenza della directory di salvataggio, nel caso non ci sia la creo
                 if (!Directory.Exists(Path))
                 {
                     Directory.CreateDirectory(Path);
                 }
                 // Sostituisco il nuovo file al precedente.
-                string subjB64 = Convert.ToBase64String(structrtoB64);
-                using (StreamWriter test = new StreamWriter(fileName, false))
+                string subjB64 = Convert.ToBase64String(subjectBytes);
+                using (StreamWriter writer = new StreamWriter(fileName, false))
                 {
-                    test.WriteLine(subjB64);
+                    writer.WriteLine(subjB64);
                 }
             }
             catch (Exception e)
@@ -108,9 +108,9 @@ namespace valvivex.CareMap.Proxy.Client
                         var fileName = System.IO.Path.GetFileNameWithoutExtension(fileElement);
                         if (fileName.StartsWith($"AUTH_{codiceFiscale}") || fileName.StartsWith($"SIGN_{codiceFiscale}") )
                         {
-                            using (StreamWriter test = new StreamWriter(fileElement, false))
+                            using (StreamWriter writer = new StreamWriter(fileElement, false))
                             {
-                                test.WriteLine(string.Empty);
+                                writer.WriteLine(string.Empty);
                             }
                         }
                     }
