@@ -47,9 +47,9 @@ namespace valvivex.CareMap.Proxy.Client
                 {
                     parameterInstance[i] = Get(parameters[i].ParameterType);
                 }
-                var obj = Activator.CreateInstance(type, parameterInstance);
-                CachedInstances.Add(interfaceType, obj);
-                return obj;
+                var instance = Activator.CreateInstance(type, parameterInstance);
+                CachedInstances.Add(interfaceType, instance);
+                return instance;
             }
             // An unregistered type yields null rather than an exception.
             return null;
