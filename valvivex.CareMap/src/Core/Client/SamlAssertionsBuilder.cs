@@ -67,7 +67,7 @@ namespace valvivex.CareMap.Core.Client
             XmlNamespaceManager nsMan = new XmlNamespaceManager(envelope.NameTable);
             nsMan.AddNamespace("o", "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd");
             nsMan.AddNamespace("s", "http://schemas.xmlsoap.org/soap/envelope/");
-            XmlNode security = envelope.SelectSingleNode("/s:Envelope/s:Header", nsMan);
+            XmlNode header = envelope.SelectSingleNode("/s:Envelope/s:Header", nsMan);
 
             this.dataEmissione = dataEmissione == default(DateTime) ? DateTime.Now : dataEmissione;
             this.dataEmissioneToString = dataEmissione.ToUniversalTime().ToString(@"yyyy-MM-dd'T'HH\:mm\:ss.fff'Z'");
@@ -75,7 +75,7 @@ namespace valvivex.CareMap.Core.Client
             this.notBeforeDate = dataEmissione.AddMinutes(-30).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(dataEmissione);
             this.notAfterDate = dataEmissione.AddMinutes(1).ToString(@"yyyy-MM-dd'T'HH\:mm\:ss") + TimeZoneUTC(dataEmissione);
 
-            using (XmlWriter xw = security.CreateNavigator().AppendChild())
+            using (XmlWriter xw = header.CreateNavigator().AppendChild())
             {
                 this.IdentityAssertion(xw, codiceFiscaleMedico);
                 this.AuthorizationAssertion(xw, targetUri, action, codiceFiscaleMedico);
