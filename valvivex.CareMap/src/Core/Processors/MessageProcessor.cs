@@ -1,5 +1,6 @@
 using valvivex.CareMap.Core.Exceptions;
 using valvivex.CareMap.Core.Messages;
+using valvivex.CareMap.Core.Utils;
 using valvivex.CareMap.Proxy.Client;
 using valvivex.Logging;
 using System;
@@ -29,8 +30,8 @@ namespace valvivex.CareMap.Core.Processors
 				new VersionCheckMessageProcessor(),
 						new OptionsMessageProcessor(),
 						new SignClientMessageProcessor(),
-						new SISTMessageProcessor(new ServiceRegistry("16")),
-						new SISSMessageProcessor(new ServiceRegistry("03"))
+						new SISTMessageProcessor(new ServiceRegistry(CodiciIstatRegioni.PUGLIA)),
+						new SISSMessageProcessor(new ServiceRegistry(CodiciIstatRegioni.LOMBARDIA))
 			});
 						 
 		}

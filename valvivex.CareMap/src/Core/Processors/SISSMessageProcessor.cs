@@ -23,7 +23,7 @@ namespace valvivex.CareMap.Core.Processors
         return false;
 
       return await Task.Run(() =>
-      requestMessage.QuerystringArgs[QueryStringName.REGION] == "03" && serviceRegistry.Exist(requestMessage.QuerystringArgs[QueryStringName.SIGLA_ASL], MessageUtility.GetServiceIdentifierFromSoapBody(requestMessage.Body)));
+      requestMessage.QuerystringArgs[QueryStringName.REGION] == CodiciIstatRegioni.LOMBARDIA && serviceRegistry.Exist(requestMessage.QuerystringArgs[QueryStringName.SIGLA_ASL], MessageUtility.GetServiceIdentifierFromSoapBody(requestMessage.Body)));
     }
 
     public async Task<ResponseMessage> Process(RequestMessage requestMessage)

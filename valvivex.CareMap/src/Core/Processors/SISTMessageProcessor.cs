@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using valvivex.CareMap.Core.Exceptions;
 using valvivex.CareMap.Core.Messages;
+using valvivex.CareMap.Core.Utils;
 using valvivex.CareMap.Proxy.Client;
 using valvivex.Logging;
 namespace valvivex.CareMap.Core.Processors
@@ -29,7 +30,7 @@ namespace valvivex.CareMap.Core.Processors
 				return await Task.Run(
 					delegate
 					{
-						return requestMessage.QuerystringArgs["region"] == "16" && serviceRegistry.Exist(requestMessage.QuerystringArgs["siglaAsl"], MessageUtility.GetServiceIdentifier(requestMessage.Body));
+						return requestMessage.QuerystringArgs["region"] == CodiciIstatRegioni.PUGLIA && serviceRegistry.Exist(requestMessage.QuerystringArgs["siglaAsl"], MessageUtility.GetServiceIdentifier(requestMessage.Body));
 					});
 			}
 			catch (Exception x)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using valvivex.CareMap.Core.Utils;
 
 namespace valvivex.CareMap.Proxy.Client
 {
@@ -19,7 +20,7 @@ namespace valvivex.CareMap.Proxy.Client
         /// </summary>
         public static IServiceRegistryFactory GetFactory(string region)
 		{
-			if (region == "03")
+			if (region == CodiciIstatRegioni.LOMBARDIA)
 			{
 				return GetSISS();
 			}
@@ -29,21 +30,21 @@ namespace valvivex.CareMap.Proxy.Client
 		
 		private static SISSServiceRegistryFactory GetSISS()
 		{
-            if (!instances.ContainsKey("03"))
+            if (!instances.ContainsKey(CodiciIstatRegioni.LOMBARDIA))
             {
-                instances.Add("03", new SISSServiceRegistryFactory());
+                instances.Add(CodiciIstatRegioni.LOMBARDIA, new SISSServiceRegistryFactory());
             }
 
-            return (SISSServiceRegistryFactory) instances["03"];
+            return (SISSServiceRegistryFactory) instances[CodiciIstatRegioni.LOMBARDIA];
 		}
 
 		private static SistServiceRegistryFactory GetSIST()
 		{
-            if (!instances.ContainsKey("16"))
+            if (!instances.ContainsKey(CodiciIstatRegioni.PUGLIA))
             {
-                instances.Add("16", new SistServiceRegistryFactory());
+                instances.Add(CodiciIstatRegioni.PUGLIA, new SistServiceRegistryFactory());
             }
-            return (SistServiceRegistryFactory)instances["16"];
+            return (SistServiceRegistryFactory)instances[CodiciIstatRegioni.PUGLIA];
 		}
 	}
 }
