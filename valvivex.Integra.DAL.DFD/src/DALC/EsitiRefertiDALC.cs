@@ -249,7 +249,7 @@ namespace valvivex.Integra.DAL.DFD.DALC
             nuovoEsito.tipo = "LA";
             esito esitoComposto = new esito();
             esitoComposto.oTipo = "E"; // se non ci sono analiti è un esito cartaceo
-            DataView wDV2 = null;
+            DataView wDV = null;
 
             String argomentoPerQuery = "";
             if (!String.IsNullOrEmpty(prestazione.codice_banca_dati))
@@ -263,16 +263,16 @@ namespace valvivex.Integra.DAL.DFD.DALC
 
             if (!String.IsNullOrEmpty(argomentoPerQuery))
             {
-                if ((Utils.oGB.MyDB.getView(ref wDV2, argomentoPerQuery, "tab_analiti") == "OK") && (wDV2.Count > 0))
+                if ((Utils.oGB.MyDB.getView(ref wDV, argomentoPerQuery, "tab_analiti") == "OK") && (wDV.Count > 0))
                 {
                     nuovoEsito.analiti = new List<analita>();
-                    for (int i = 0; i <= wDV2.Count - 1; i++)
+                    for (int i = 0; i <= wDV.Count - 1; i++)
                     {
                         analita analitaDaTabella = new analita()
                         {
-                            oCodice = wDV2.getStringValue(i, "codice_analita", true),
-                            oNome = wDV2.getStringValue(i, "descrizione_analita", true),
-                            oRiferimento = wDV2.getStringValue(i, "riferimento", true) // sinottico dei valori di riferimento
+                            oCodice = wDV.getStringValue(i, "codice_analita", true),
+                            oNome = wDV.getStringValue(i, "descrizione_analita", true),
+                            oRiferimento = wDV.getStringValue(i, "riferimento", true) // sinottico dei valori di riferimento
                         };
                         nuovoEsito.analiti.Add(analitaDaTabella);
                     }
